@@ -1,0 +1,19 @@
+namespace ClonerMetro
+{
+    /// <summary>
+    /// Explicit values make size order comparable numerically.
+    /// </summary>
+    public enum MetroTextBoxSize
+    {
+        Small = 0,
+        Medium = 1,
+        Tall = 2,
+    }
+
+    public enum MetroTextBoxWeight
+    {
+        Light = 0,
+        Regular = 1,
+        Bold = 2
+    }
+}

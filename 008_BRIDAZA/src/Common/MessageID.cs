@@ -1,0 +1,12 @@
+namespace BRIDAZA.Common
+{
+    /// <summary>
+    /// Keys into the language file, resolved through LocalizeHelper.Content.
+    /// </summary>
+    public class MessageID
+    {
+
+        public static readonly string MSG_CANT_CONNECT = "MSG_CANT_CONNECT";
+        public static string MSG_SEND_NOT_SUCCESS = "MSG_SEND_NOT_SUCCESS";
+    }
+}

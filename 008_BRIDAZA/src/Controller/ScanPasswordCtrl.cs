@@ -1,0 +1,10 @@
+namespace BRIDAZA.Controller
+{
+    class ScanPasswordCtrl
+    {
+        public ScanPasswordCtrl()
+        {
+               
+        }
+    }
+}

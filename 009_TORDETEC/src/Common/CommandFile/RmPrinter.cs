@@ -1,0 +1,7 @@
+namespace TORDETEC.Common.CommandFile
+{
+    public static class RmPrinter
+    {
+        public static bool rmPrinterFlag;
+    }
+}

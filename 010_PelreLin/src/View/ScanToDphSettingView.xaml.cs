@@ -1,0 +1,117 @@
+using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
+using PelreLin.Common;
+using PelreLin.Model.SybevanCommon;
+using System;
+using System.Security;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace PelreLin.View
+{
+    /// <summary>
+    /// Interaction logic for ScanToDphSettingView.xaml
+    /// </summary>
+    public partial class ScanToDphSettingView : UserControl
+    {
+        public ScanToDphSettingView()
+        {
+            InitializeComponent();
+        }
+
+        private void tblDirectionPath_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            ShowLocationBrowseFolder(sender, e);
+        }
+
+        private void LocationBrowseFolder_MouseDown(object sender, RoutedEventArgs e)
+        {
+            var location = this.GetLocation(sender as FrameworkElement);
+            // Clicking an unchecked box checks it and opens the browser at once; clicking a
+            // checked box goes through without opening the browser.
+            if (!location.IsSelected)
+            {
+                location.IsSelected = true;
+                ShowLocationBrowseFolder(sender, e);
+            }
+        }
+
+        private void ShowLocationBrowseFolder(object sender, RoutedEventArgs e)
+        {
+            var location = this.GetLocation(sender as FrameworkElement);
+            var vm = this.DataContext as ScanToDphSettingVm;
+            var owner = Window.GetWindow(this);
+
+            // Expired locations do not open the folder browser.
+            if (location != null && location.IsExpired)
+            {
+                return;
+            }
+
+            if (location != null && vm != null)
+            {
+                if (owner is MetroWindow)
+                {
+                    var metroW = owner as MetroWindow;
+                    metroW.ShowOverlayAsync();
+                    // The folder dialog runs on a new thread so the overlay shown on the window
+                    // stays responsive; the follow-up work is pushed back to the UI thread because
+                    // it touches the window and the bound location.
+                    Thread th = new Thread(new ThreadStart(() =>
+                    {
+                        var result = vm.ShowBrowseFolder(owner, location);
+                        TaskHelper.RunInUiThreadSync(() =>
+                        {
+                            metroW.HideOverlayAsync();
+                            // A location is marked selected only when the browse dialog returns
+                            // true, so a cancelled dialog leaves it as it was.
+                            if (result && !location.IsSelected)
+                            {
+                                location.IsSelected = true;
+                            }
+                        });
+                    }));
+                    th.Start();
+                }
+                else
+                {
+                    // Without a MetroWindow owner there is no overlay, and here the result is
+                    // applied on the worker thread itself.
+                    Action task = () =>
+                    {
+                        var result = vm.ShowBrowseFolder(owner, location);
+                        if (result && !location.IsSelected)
+                        {
+                            location.IsSelected = true;
+                        }
+                    };
+                    var th = new Thread(new ThreadStart(task));
+                    th.Start();
+                }
+
+            }
+        }
+
+        private SaveLocation GetLocation(FrameworkElement element)
+        {
+            if (element == null)
+            {
+                return null;
+            }
+            return element.DataContext as SaveLocation;
+        }
+
+        public void SetFilePassword(SecureString password)
+        {
+            if (password != null)
+            {
+                // A null password leaves the box unchanged instead of clearing it.
+                this.FilePassword.Password = password.ToUnsecureString();
+            }
+        }
+
+
+    }
+}
