@@ -45,7 +45,11 @@ namespace DLF0S001
         /// <summary>
         /// All Sub-value registry memory.
         /// </summary>
-        SubValue
+        SubValue,
+        /// <summary>
+        /// All registry memory.
+        /// </summary>
+        All
     }
 
     /// <summary>

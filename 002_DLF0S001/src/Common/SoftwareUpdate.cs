@@ -8,6 +8,7 @@ using DLF0S001.Entity;
 using IF;
 using System.Security.Principal;
 using Release_Description = IF.release_description;
+using FileInfo = System.IO.FileInfo;
 
 namespace DLF0S001.Common
 {
