@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using PelreLin.Common.Debug;
 using System.Windows.Controls;
 using PelreLin.Model.ImageAction;
 

@@ -1,4 +1,5 @@
 using PelreLin.Common;
+using Log = PelreLin.Common.Log;
 using PelreLin.Model.ImageAction;
 using PelreLin.Model.SybevanCommon;
 using PelreLin.Model.UserSetting.Data;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 
-using PelreLin.Model.Extension;
 
 namespace PelreLin.Model.ImageAction
 {

@@ -124,6 +124,21 @@ namespace PelreLin.Styles.Utils
         }
 
         /// <summary>
+        /// Sets the full text as tooltip while it is wider than the block; otherwise clears it.
+        /// </summary>
+        private static void ShowToolTips(TextBlock textBlock)
+        {
+            if (textBlock.ActualWidth < CheckWidthSymb(textBlock.Text))
+            {
+                ToolTipService.SetToolTip(textBlock, textBlock.Text);
+            }
+            else
+            {
+                ToolTipService.SetToolTip(textBlock, null);
+            }
+        }
+
+        /// <summary>
         /// Measures the width of the given string when shown in a TextBlock.
         /// </summary>
         /// <param name="str"></param>

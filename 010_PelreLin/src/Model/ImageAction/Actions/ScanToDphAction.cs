@@ -8,7 +8,6 @@ namespace PelreLin.Model.ImageAction.Actions
     using System.Windows.Controls;
     using PelreLin.Common;
     using PelreLin.Common.Log;
-    using PelreLin.Exception;
     using PelreLin.Model.Job;
     using PelreLin.Model.SybevanCommon;
     using PelreLin.Model.SybevanCommon.Interface;

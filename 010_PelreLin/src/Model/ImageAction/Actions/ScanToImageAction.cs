@@ -3,7 +3,6 @@ using PelreLin.Common.Log;
 using PelreLin.Model.Job;
 using PelreLin.Model.Job.Data;
 using PelreLin.Model.SybevanCommon.Interface;
-using PelreLin.View.ImageAction.Actions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -13,13 +13,13 @@ namespace PelreLin.Model.Native.Core
         public static Stream Encrypt(Stream data)
         {
             Logger.WriteInfo("CryptoService.Encrypt: Start");
-            return CryptoProcess(NativeMethods.DalbenoEncodeFile, data);
+            return CryptoProcess(NativeMethods.WncEncodeFile, data);
         }
 
         public static Stream Decrypt(Stream data)
         {
             Logger.WriteInfo("CryptoService.Decrypt: Start");
-            return CryptoProcess(NativeMethods.DalbenoDecodeFile, data);
+            return CryptoProcess(NativeMethods.WncDecodeFile, data);
         }
 
         private static Stream CryptoProcess(Action<string, string> func, Stream data)
