@@ -6,12 +6,9 @@ using SybevanAction.Common;
 using SybevanAction.Model.State;
 using PelreLin.Common.Log;
 using PelreLin.Common.Log.Entity;
-using PelreLin.Model.DbAccess;
 using PelreLin.Model.Io;
 using PelreLin.Model.Job;
 using PelreLin.Model.Wia;
-using PelreLin.Model.WiaService;
-using PelreLin.Model.Xml;
 using PelreLin.Multilingual;
 using Res = PelreLin.Multilingual.Resources;
 

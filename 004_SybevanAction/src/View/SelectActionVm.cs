@@ -1,7 +1,6 @@
 using SybevanAction.Common;
 using PelreLin.Common;
 using PelreLin.Common.Log;
-using PelreLin.Model.DataAccess;
 using PelreLin.Model.ImageAction;
 using PelreLin.Model.SybevanCommon;
 using PelreLin.Model.UserSetting;

@@ -248,9 +248,7 @@ namespace SybevanPlugin.View
 
             set
             {
-                // The change is reported under the name IsSkipContent, not the property's own
-                // name.
-                this.PropertyChanged.SetProperty(this, ref this._isShowDialogNext, value, "IsSkipContent");
+                this.PropertyChanged.SetProperty(this, ref this._isShowDialogNext, value, "IsShowDialogNext");
             }
         }
 

@@ -52,7 +52,7 @@ namespace SybevanAction.Model.State.Concrete
                 // opened.
                 ProcessContext.Current.ThrowIfCancellationRequested();
                 WindowManager.Current.DeleteAllWindow();
-                var window = WindowManager.Current.GetNewWindow();
+                var window = WindowManager.Current.GetNewWindow(null);
                 // The action runs on the window just created, after all earlier windows were
                 // removed.
                 _action.Execute((Window)window, ProcessContext.Current.Job, ProcessContext.Current.Cts.Token);

@@ -238,7 +238,7 @@ namespace SybevanAction.Model.State.Concrete
 
             WindowManager.Current.DeleteAllWindow();
             // Blocks until the dialog closes.
-            WindowManager.Current.ShowUserControl(view, ProcessContext.Current.CheckCancelAction);
+            WindowManager.Current.ShowUserControl(view, ProcessContext.Current.CheckCancelAction, null);
 
             vm.AutoSaveOnParameterChanged = false;
 

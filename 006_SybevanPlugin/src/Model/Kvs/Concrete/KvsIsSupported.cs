@@ -85,7 +85,7 @@ namespace SybevanPlugin.Model.Kvs.Concrete
         private bool IsSupportedDevice(IWiaDevice device)
         {
             // Only USB-connected devices are supported.
-            bool isSupported = (device.Connection == WiaConnectionType.Usb);
+            bool isSupported = (device.Connection == WiaConnectionType.USB);
 
             // 対応デバイスの場合のみ現在のデバイスとして保持する
             PluginContext.Current.Device = isSupported ? device : null;
