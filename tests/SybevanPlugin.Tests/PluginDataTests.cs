@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using DLDPHIF;
+using SybevanPlugin.Model.Plugin;
+using Xunit;
+
+namespace SybevanPlugin.Tests
+{
+    /// <summary>
+    /// Asks PluginData what the host asks it, through DLDPHIF.IPlugin.
+    /// </summary>
+    public class PluginDataTests
+    {
+        private readonly IPlugin _plugin = new PluginData();
+
+        /// <summary>
+        /// The host's side: answers the keys it is given and records what it was asked.
+        /// </summary>
+        private class Host : IBase
+        {
+            public readonly List<string> Asked = new List<string>();
+            public Dictionary<string, object> Values = new Dictionary<string, object>();
+
+            public List<object> GetObjectsFromBase(string key)
+            {
+                Asked.Add(key);
+                object value;
+                return Values.TryGetValue(key, out value) ? new List<object> { value } : null;
+            }
+
+            public string GetXMLFromBase(string request) { throw new NotSupportedException(); }
+
+            public bool SetObjectsToBase(string request, List<object> objectData) { throw new NotSupportedException(); }
+        }
+
+        [Fact]
+        public void NameIsTheSaveOptionText()
+        {
+            Assert.Equal(new List<object> { "Save Option" }, _plugin.GetObjectsFromPlugin("Name"));
+        }
+
+        [Fact]
+        public void DescriptionIsEmpty()
+        {
+            Assert.Equal(new List<object> { "" }, _plugin.GetObjectsFromPlugin("Description"));
+        }
+
+        [Fact]
+        public void PathIsAccepted()
+        {
+            Assert.True(_plugin.SetObjectsToPlugin("Path", new List<object> { "/plugins/save-option" }));
+        }
+
+        [Fact]
+        public void BaseIsTakenAndAskedForTheLanguage()
+        {
+            var host = new Host();
+            host.Values["CurrentLanguage"] = "fr-FR";
+
+            Assert.True(_plugin.SetObjectsToPlugin("Base", new List<object> { host }));
+            Assert.Equal(new[] { "CurrentLanguage" }, host.Asked);
+
+            // A list without the host's IBase is refused.
+            Assert.Throws<ArgumentOutOfRangeException>(() => _plugin.SetObjectsToPlugin("Base", new List<object> { "not a base" }));
+        }
+
+        [Fact]
+        public void UnknownKeyGivesNothingAndCannotBeSet()
+        {
+            Assert.Null(_plugin.GetObjectsFromPlugin("Unknown"));
+            Assert.Null(_plugin.GetXMLFromPlugin("<get><request>Unknown</request></get>"));
+            Assert.Throws<ArgumentOutOfRangeException>(() => _plugin.SetObjectsToPlugin("Unknown", new List<object>()));
+        }
+
+        [Fact]
+        public void RequestThatIsNotXmlIsRefused()
+        {
+            Assert.Throws<ArgumentOutOfRangeException>(() => _plugin.GetXMLFromPlugin("IsSupported"));
+        }
+    }
+}
