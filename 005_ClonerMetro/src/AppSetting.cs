@@ -237,7 +237,7 @@ namespace ClonerMetro
                 if (string.IsNullOrEmpty(gsDataBkup))
                     return false;
 
-				gsWidgetsFolderEmpty = Path.Combine(AppSetting.gsAppDataFolder, "Widgets\\EmptyIcon\\EmptyIcon.ico");
+				gsWidgetsFolderEmpty = Path.Combine(AppSetting.gsAppDataFolder, "Widgets", "EmptyIcon", "EmptyIcon.ico");
 				if (string.IsNullOrEmpty(gsWidgetsFolderEmpty))
 					return false;
 				

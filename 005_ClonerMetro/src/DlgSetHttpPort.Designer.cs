@@ -1,4 +1,3 @@
-using ClonerMetro.Controls;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,5 +1,4 @@
 using ClonerMetro.Common;
-using ClonerMetro.Controls;
 using ClonerMetro.Hook;
 using Microsoft.Win32;
 using System;

@@ -2569,9 +2569,13 @@ namespace ClonerMetro
             lb_Connecting.Text = Localize.GetLocalize("MSG_START_INFO_GET_WIDGET");
             btnApply.Enabled = false;
             // Toggling ShowInTaskbar recreates the window handle so that the form gets a taskbar
-            // button.
-            ShowInTaskbar = false;
-            ShowInTaskbar = true;
+            // button. Under Mono the recreated handle raises Load again, which recurses until the
+            // stack overflows, so there the form keeps the taskbar button it was created with.
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                ShowInTaskbar = false;
+                ShowInTaskbar = true;
+            }
             Activate();
             if (!GetParameter.StartByCommandLine)
             {

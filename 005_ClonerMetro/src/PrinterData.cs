@@ -7,7 +7,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Net;
 using ClonerMetro.Common;
-using ScopeBrick;
 using System.Diagnostics;
 
 

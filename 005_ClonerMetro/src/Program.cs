@@ -7,7 +7,6 @@ using ClonerMetro;
 using ClonerMetro.Common.Logger.TraceLog;
 using System.Threading;
 using ClonerMetro.Common.CommandFile;
-using ClonerMetro.Common.Validation.ValidationReferenceObject;
 using ClonerMetro.Common;
 using ClonerMetro.Common.JSon;
 

@@ -119,7 +119,7 @@ namespace ClonerMetro.Common
             }
             catch (Exception ex)
             {
-                HandleException.HandleExceptionHelper.ProcessException(ex, "Error");
+                ClonerMetro.HandleException.HandleExceptionHelper.ProcessException(ex, "Error");
                 return false;
             }
         }

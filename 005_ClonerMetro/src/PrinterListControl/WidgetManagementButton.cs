@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using CommonControlLibrary;
+using CommandFile = ClonerMetro.Common.CommandFile;
+using JSon = ClonerMetro.Common.JSon;
 using ClonerMetro.Common;
 
 namespace ClonerMetro.PrinterListControl

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ClonerMetro.Common;
 using ClonerMetro.Common.Logger;
-using ClonerMetro.SettingLanguage;
 using ClonerMetro.Common.Logger.LogData;
 using ClonerMetro.Common.JSon;
 using ClonerMetro.HandleException;

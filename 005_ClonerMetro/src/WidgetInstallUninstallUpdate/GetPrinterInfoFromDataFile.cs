@@ -7,7 +7,6 @@ using ClonerMetro.Common.Downloader;
 using ClonerMetro.Common;
 using ClonerMetro.Common.Logger;
 using ClonerMetro.Common.Logger.LogData;
-using ClonerMetro.SettingLanguage;
 using ClonerMetro.WidgetManagement;
 
 namespace ClonerMetro.WidgetInstallUninstallUpdate

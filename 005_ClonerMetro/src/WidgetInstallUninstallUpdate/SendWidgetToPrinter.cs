@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using ClonerMetro.Common.JSon;
 using ClonerMetro.PrinterManagement;
-using ClonerMetro.SettingLanguage;
 using System.Reflection;
 using ClonerMetro.Common.Logger;
 using ClonerMetro.Common.Logger.LogData;

@@ -1,7 +1,6 @@
 using System;
 using ClonerMetro.Common.JSon;
 using System.Windows.Forms;
-using ClonerMetro.Manager;
 using ClonerMetro.Common;
 
 namespace ClonerMetro.WidgetManagement
