@@ -380,7 +380,7 @@ namespace VELMEREN.View
 
                 this.emailSetting.InfoSecurityType = SetValue(printer.Communication);
                 this.emailSetting.InfoName = SetValue(printer.Authentication);
-                this.emailSetting.InfoAuthentication = SetValue(printer.Authentication);
+                this.emailSetting.InfoAuthentication = printer.Authentication;
                 this.emailSetting.InfoSMTPserverName = printer.SMTPGateway;
                 this.emailSetting.InfoPort = printer.SMTPPortNumber;
                 this.emailSetting.InfoReplyAddress = printer.ReplyAddress;
@@ -443,7 +443,7 @@ namespace VELMEREN.View
             this.emailSetting.IsVisibleGrid_EMAIL = Visibility.Collapsed;
             this.emailSetting.IsVisibleBtnDiscard = Visibility.Collapsed;
             this.emailSetting.IsVisibleBtnSend = Visibility.Visible;
-            this.emailSetting.isEnablebtnSend = false;
+            this.emailSetting.IsEnablebtnSend = false;
             this.emailSetting.VisibleIconError = Visibility.Collapsed;
 
             m_Group = CheckCountry();
@@ -664,7 +664,7 @@ namespace VELMEREN.View
                         this.emailSetting.EditReplyAddressError = Constant.BorderNormal;
                         this.emailSetting.PasswordError = Constant.BorderNormal;
                         this.emailSetting.VisibleIconError = Visibility.Collapsed;
-                        this.emailSetting.serverNameError = Constant.BorderNormal;
+                        this.emailSetting.ServerNameError = Constant.BorderNormal;
                         this.emailSetting.PortError = Constant.BorderNormal;
                         this.emailSetting.EditPop3NameError = Constant.BorderNormal;
                         this.emailSetting.EditPop3PortError = Constant.BorderNormal;
@@ -1063,7 +1063,7 @@ namespace VELMEREN.View
             this.emailSetting.EditReplyAddressError = Constant.BorderNormal;
             this.emailSetting.PasswordError = Constant.BorderNormal;
             this.emailSetting.VisibleIconError = Visibility.Collapsed;
-            this.emailSetting.serverNameError = Constant.BorderNormal;
+            this.emailSetting.ServerNameError = Constant.BorderNormal;
             this.emailSetting.PortError = Constant.BorderNormal;
             this.emailSetting.EditPop3NameError = Constant.BorderNormal;
             this.emailSetting.EditPop3PortError = Constant.BorderNormal;
@@ -1200,7 +1200,7 @@ namespace VELMEREN.View
                 catch (Exception exception)
                 {
                     LogCtrl.WritelogError(exception);
-                    emailSetting.serverNameError = Constant.BorderRed;
+                    emailSetting.ServerNameError = Constant.BorderRed;
                 }
             }
             if (string.IsNullOrEmpty(emailSetting.Port))

@@ -1,0 +1,2 @@
+// The classes shared with 008_BRIDAZA (see VELMEREN.csproj) keep their namespace there.
+global using BRIDAZA.Common;
