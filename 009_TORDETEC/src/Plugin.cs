@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel;
-using MIRORO;
+using DLDPHIF;
 using TORDETEC.Common;
 using TORDETEC.PlugIn;
 

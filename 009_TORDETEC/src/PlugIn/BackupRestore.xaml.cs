@@ -10,6 +10,7 @@ using TORDETEC.Model;
 using System.Collections.Generic;
 using TORDETEC.PrinterManagement;
 using MahApps.Metro.Controls;
+using Downloader = TORDETEC.Common.Downloader;
 using System.Net.NetworkInformation;
 
 namespace TORDETEC.PlugIn

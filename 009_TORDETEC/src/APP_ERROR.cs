@@ -1,0 +1,17 @@
+namespace TORDETEC
+{
+    /// <summary>
+    /// Errors
+    /// </summary>
+    public enum APP_ERROR
+    {
+        APP_NO_ERROR,
+        APP_PRINTER_LIST_PRN_NOT_ACCESS_PRINTER,
+        APP_MSG_PRINTER_LIST_MSG_ERROR_NOT_ENOUGH_SPACE,
+        APP_MSG_PRINTER_DELETE_CONFIRM,
+        APP_MSG_PRINTER_DELETE_ERROR,
+        APP_BKP_BACKUP_ACCESS_ERROR,
+        APP_BKP_BACKUP_CANNOT_GET_DATA,
+        APP_BKP_RESTORE_CANNOT_SEND_DATA,
+    };
+}

@@ -1,0 +1,7 @@
+namespace TORDETEC.Common.FileCreator
+{
+    public interface IFileCreator
+    {
+        void CreateFile(byte[] byteArray, string fileName);
+    }
+}
