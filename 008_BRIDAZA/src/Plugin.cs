@@ -16,7 +16,8 @@ namespace BRIDAZA
     [Export(typeof(IPlugin))]
     public class Plugin : IPlugin
     {
-        private ScanPassword view = null;
+        // Typed object so that the class loads where the WPF assemblies are missing (Mono).
+        private object view = null;
         public IBase DPHBase { get; set; }
         public static string Path { get; set; }
 
