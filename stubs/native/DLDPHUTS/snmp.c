@@ -60,7 +60,8 @@ static void snmp_init_once(void)
     netsnmp_ds_set_boolean(NETSNMP_DS_LIBRARY_ID, NETSNMP_DS_LIB_DONT_READ_CONFIGS, 1);
     netsnmp_ds_set_boolean(NETSNMP_DS_LIBRARY_ID, NETSNMP_DS_LIB_DISABLE_PERSISTENT_LOAD, 1);
     netsnmp_ds_set_boolean(NETSNMP_DS_LIBRARY_ID, NETSNMP_DS_LIB_DISABLE_PERSISTENT_SAVE, 1);
-    netsnmp_set_mib_directory("");
+    /* Numeric OIDs only: no MIB modules are loaded. */
+    setenv("MIBS", "", 0);
     init_snmp("DLDPHUTS");
 }
 
