@@ -16,8 +16,7 @@ namespace BRIDAZA
     [Export(typeof(IPlugin))]
     public class Plugin : IPlugin
     {
-        // Typed object so that the class loads where the WPF assemblies are missing (Mono).
-        private object view = null;
+        private ScanPassword view = null;
         public IBase DPHBase { get; set; }
         public static string Path { get; set; }
 

@@ -41,10 +41,8 @@ namespace BRIDAZA.Tests
 
             Assert.True(_plugin.SetObjectsToPlugin("Path", new List<object> { folder }));
 
-            // What GetObjectsFromPlugin("Name") returns: Mono can't compile that method, since its
-            // "View" branch builds the WPF view.
-            Assert.Equal("Scan password", LocalizeHelper.Content(LocalizeID.PLUGIN_NAME));
-            Assert.Equal("", LocalizeHelper.Content(LocalizeID.PLUGIN_DESCRIPTION));
+            Assert.Equal(new List<object> { "Scan password" }, _plugin.GetObjectsFromPlugin("Name"));
+            Assert.Null(_plugin.GetObjectsFromPlugin("PluginName"));
         }
 
         [Fact]
