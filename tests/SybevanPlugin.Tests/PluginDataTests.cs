@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DLDPHIF;
+using PelreLin.Multilingual;
 using SybevanPlugin.Model.Plugin;
 using Xunit;
 
@@ -12,6 +13,16 @@ namespace SybevanPlugin.Tests
     public class PluginDataTests
     {
         private readonly IPlugin _plugin = new PluginData();
+
+        public PluginDataTests()
+        {
+            StandIns.Ensure();
+        }
+
+        private string IsSupported(string deviceId)
+        {
+            return _plugin.GetXMLFromPlugin("<get><request>IsSupported</request><wiaDeviceId>" + deviceId + "</wiaDeviceId></get>");
+        }
 
         /// <summary>
         /// The host's side: answers the keys it is given and records what it was asked.
@@ -52,16 +63,33 @@ namespace SybevanPlugin.Tests
         }
 
         [Fact]
-        public void BaseIsTakenAndAskedForTheLanguage()
+        public void BaseIsTakenAndItsLanguageSetsTheCulture()
         {
             var host = new Host();
             host.Values["CurrentLanguage"] = "fr-FR";
+            var before = Resources.Culture;
 
-            Assert.True(_plugin.SetObjectsToPlugin("Base", new List<object> { host }));
-            Assert.Equal(new[] { "CurrentLanguage" }, host.Asked);
+            try
+            {
+                Assert.True(_plugin.SetObjectsToPlugin("Base", new List<object> { host }));
+                Assert.Equal(new[] { "CurrentLanguage" }, host.Asked);
+                Assert.Equal("fr", CultureService.Current.Culture);
+            }
+            finally
+            {
+                Resources.Culture = before;
+            }
 
             // A list without the host's IBase is refused.
             Assert.Throws<ArgumentOutOfRangeException>(() => _plugin.SetObjectsToPlugin("Base", new List<object> { "not a base" }));
+        }
+
+        [Fact]
+        public void OnlyAUsbScannerIsSupported()
+        {
+            Assert.Equal("<?xml version=\"1.0\"?>\n<IsSupported>true</IsSupported>", IsSupported(StandIns.UsbId).Replace("\r\n", "\n"));
+            Assert.Contains("<IsSupported>false</IsSupported>", IsSupported(StandIns.LanId));
+            Assert.Contains("<IsSupported>false</IsSupported>", _plugin.GetXMLFromPlugin("<get><request>IsSupported</request></get>"));
         }
 
         [Fact]
