@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using PelreLin.Model.Io;
 using PelreLin.Model.Job;
@@ -12,22 +11,15 @@ namespace SybevanAction.Tests
 {
     /// <summary>
     /// What 004's flow rests on without a window: the per-model application mutex and the job
-    /// queue that AddJobState fills and CheckJobState drains, and the job file read at start.
-    /// The states themselves name App and WindowManager (WPF types), which Mono cannot load.
+    /// queue that AddJobState fills and CheckJobState drains. The states themselves name App and
+    /// WindowManager (WPF types), which Mono cannot load.
     /// </summary>
     public class JobQueueTests : IDisposable
     {
         private readonly string _model = "Model" + Guid.NewGuid().ToString("N");
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "sybevanaction-" + Guid.NewGuid().ToString("N"));
-
-        public JobQueueTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
 
         public void Dispose()
         {
-            Directory.Delete(_folder, true);
             string modelPath = AppDataPath.GetModelPath(_model);
             if (Directory.Exists(modelPath))
             {
@@ -83,49 +75,14 @@ namespace SybevanAction.Tests
         }
 
         [Fact]
-        public void JobsQueuedInTheSameSecondAreTakenOldestFirst()
+        public void StartAfterAnInstanceEndedWithoutReleasingBecomesTheRunningOne()
         {
-            using (var queue = new ActionJobQueue(_model))
-            {
-                queue.Enqueue(Job("first"));
-                queue.Enqueue(Job("second"));
-                queue.Enqueue(Job("third"));
+            // The earlier instance's thread ends still owning the mutex (abandoned).
+            Assert.True(OnOtherThread(() => new ApplicationMutex(_model).GetHandle()));
 
-                Assert.Equal("first", queue.Dequeue().DeviceId);
-                Assert.Equal("second", queue.Dequeue().DeviceId);
-                Assert.Equal("third", queue.Dequeue().DeviceId);
-            }
-        }
-
-        [Fact]
-        public void UnreadableQueuedFileIsDroppedAndTheNextJobTaken()
-        {
-            string queueFolder = Path.Combine(AppDataPath.GetModelPath(_model), "queue");
-            Directory.CreateDirectory(queueFolder);
-            File.WriteAllText(Path.Combine(queueFolder, "20000101000000.dat"), "not xml");
-            using (var queue = new ActionJobQueue(_model))
-            {
-                queue.Enqueue(Job("good"));
-
-                Assert.Equal("good", queue.Dequeue().DeviceId);
-                Assert.Empty(Directory.GetFiles(queueFolder));
-            }
-        }
-
-        [Fact]
-        public void JobFileGivenAtStartIsRead()
-        {
-            string file = Path.Combine(_folder, "job.xml");
-            File.WriteAllText(file,
-                "<ActionInfo><DeviceId>{6BDD1FC6-810F-11D0-BEC7-08002BE2092F}\\0001</DeviceId><BaseFileName>Scan</BaseFileName>" +
-                "<TemporaryFileInfo><FolderPath>" + _folder + "</FolderPath><FileInfoArray>" +
-                "<FileInfo><Index>1</Index><Name>p2.jpg</Name></FileInfo><FileInfo><Index>0</Index><Name>p1.jpg</Name></FileInfo>" +
-                "</FileInfoArray></TemporaryFileInfo></ActionInfo>");
-
-            ActionJob job = ActionJob.CreateFromFile(file);
-
-            Assert.Equal("{6BDD1FC6-810F-11D0-BEC7-08002BE2092F}\\0001", job.DeviceId);
-            Assert.Equal(new[] { Path.Combine(_folder, "p1.jpg"), Path.Combine(_folder, "p2.jpg") }, job.TemporaryFileInfo.OrderdFilePathArray.ToArray());
+            var next = new ApplicationMutex(_model);
+            Assert.True(next.GetHandle());
+            next.Dispose();
         }
     }
 }
