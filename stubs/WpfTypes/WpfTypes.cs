@@ -1,6 +1,7 @@
-// Stand-in for WPF's PresentationFramework under Mono, for the tests only: the types that
-// PelreLin's signatures and fields name, so that Mono can load PelreLin's service and action
-// classes and run them on a dispatcher the test gives. They do nothing; no test shows UI.
+// Stand-in for WPF's PresentationFramework under Mono only, which has no WPF: the few types that
+// the plug-ins' entry classes and PelreLin's service and action classes name in their fields,
+// bases and signatures, so that Mono can load those classes (tests, example host). They do
+// nothing; nothing here shows UI. Never built into a Windows output (WpfTypes.targets).
 namespace System.Windows
 {
     public class Window
@@ -8,8 +9,8 @@ namespace System.Windows
     }
 
     /// <summary>
-    /// No application runs in the tests, so there is no current one; PelreLin's TaskHelper then
-    /// uses the dispatcher the test gives it.
+    /// No application runs here, so there is no current one; PelreLin's TaskHelper then uses the
+    /// dispatcher it is given.
     /// </summary>
     public class Application : System.Windows.Threading.DispatcherObject
     {
@@ -23,6 +24,14 @@ namespace System.Windows
 namespace System.Windows.Controls
 {
     public class UserControl
+    {
+    }
+
+    public class Grid
+    {
+    }
+
+    public class Button
     {
     }
 
