@@ -22,7 +22,12 @@ namespace ClonerMetro.Common.Downloader
         /// <summary>
         /// getWG info from printer timeout.
         /// </summary>
-        GetPrinterInfoTimeout
+        GetPrinterInfoTimeout,
+
+        /// <summary>
+        /// widget repository (catalogue, apps, update files) access timeout.
+        /// </summary>
+        WidgetRepositoryAccessTimeout
     }
 
     /// <summary>

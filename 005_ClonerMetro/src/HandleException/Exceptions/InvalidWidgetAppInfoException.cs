@@ -1,0 +1,17 @@
+using System;
+
+namespace ClonerMetro.HandleException.Exceptions
+{
+    [Serializable]
+    public class InvalidWidgetAppInfoException : Exception
+    {
+        public InvalidWidgetAppInfoException()
+        {
+        }
+
+        public InvalidWidgetAppInfoException(string message)
+            : base(message)
+        {
+        }
+    }
+}
