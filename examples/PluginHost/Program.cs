@@ -39,7 +39,7 @@ namespace PluginHost
         private static int RunPlugins(string folder, string valuesFile, string[] requests)
         {
             folder = Path.GetFullPath(folder);
-            var container = new CompositionContainer(new DirectoryCatalog(folder, "*.dll"));
+            var container = new CompositionContainer(new TypeCatalog(LoadableTypes(folder)));
             var plugins = container.GetExportedValues<IPlugin>().ToList();
             var hostBase = new HostBase(valuesFile);
             foreach (IPlugin plugin in plugins)
@@ -53,6 +53,53 @@ namespace PluginHost
                 }
             }
             return plugins.Count == 0 ? 1 : 0;
+        }
+
+        /// <summary>
+        /// The exported types of the folder's assemblies that load. The hub takes the whole folder;
+        /// under Mono, which has no WPF, the types that derive from WPF's don't load and are left
+        /// out.
+        /// </summary>
+        private static IEnumerable<Type> LoadableTypes(string folder)
+        {
+            foreach (string file in Directory.GetFiles(folder, "*.dll"))
+            {
+                Type[] types;
+                try
+                {
+                    Assembly assembly = Assembly.LoadFrom(file);
+                    // Only an assembly built against the host's contract can export an IPlugin.
+                    if (!assembly.GetReferencedAssemblies().Any(name => name.Name == "DLDPHIF"))
+                    {
+                        continue;
+                    }
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    types = ex.Types;
+                }
+                catch (BadImageFormatException)
+                {
+                    continue;
+                }
+                foreach (Type type in types.Where(t => t != null && IsExport(t)))
+                {
+                    yield return type;
+                }
+            }
+        }
+
+        private static bool IsExport(Type type)
+        {
+            try
+            {
+                return type.IsDefined(typeof(ExportAttribute), false);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         private static string Ask(IPlugin plugin, string request)
