@@ -334,7 +334,7 @@ namespace ClonerMetro
                                 if (val.StartsWith("\"") && val.EndsWith("\""))
                                     val = val.Substring(1, val.Length - 2);
                                 // Chk contain key
-                                if (ListPrinterIdentifier.ContainsKey(newKey))
+                                if (ListPrinterIdentifier.ContainsKey(key))
                                 {
                                     indexSplit = 1;
                                     string tmpKey;

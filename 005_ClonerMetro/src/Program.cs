@@ -64,6 +64,8 @@ namespace ClonerMetro
                     MainForm.DisplayMessage(ClonerMetro.APP_ERROR.APP_ERR_START_USING_PARAMS_FAIL, false);
                     MainForm.QuitApp();
                 }
+                // InitSetting ran before the parameters were parsed.
+                AppSetting.gAppSetting.printerName = Common.GetParameter.PrinterName;
             }
 
             // On first run the folder is created and the embedded placeholder icon is written

@@ -60,14 +60,14 @@ namespace ClonerMetro.WidgetInstallUninstallUpdate
                 //  ipv4Address
                 if (!string.IsNullOrEmpty(printer.ipv4Address))
                 {
-                    // Only an IPv4 address is copied into address. On the IPv6 branch address
-                    // keeps its previous value, which is null on the first use.
+                    // The IPv4 address is preferred; without one the IPv6 address (URL form) is used.
                     this.address = printer.ipv4Address;
                 }
                 // ipv6Address
                 else if (!string.IsNullOrEmpty(printer.ipv6Address))
                 {
                     printer.ipv6Address = Common.GetIPTypeUrl.GetIpTypeUrl(printer.ipv6Address, true);
+                    this.address = printer.ipv6Address;
                 }
 
                 this.filePath = printer.operationCommandFilePath;
