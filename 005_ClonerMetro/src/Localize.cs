@@ -102,18 +102,10 @@ namespace ClonerMetro
                 AppSetting.initialKeyLang6, AppSetting.initialKeyLang7, AppSetting.initialKeyLang8, AppSetting.initialKeyLang9, AppSetting.initialKeyLang10
             }.Select(code => int.Parse(code, CultureInfo.InvariantCulture)).ToArray();
 
-            CultureInfo culture = CultureInfo.CurrentUICulture;
-            if (supported.Contains(culture.LCID))
+            int current = CultureInfo.CurrentUICulture.LCID;
+            if (supported.Contains(current))
             {
-                return culture.LCID;
-            }
-            // Another region of a supported language (e.g. fr-CA) takes that language.
-            foreach (int lcid in supported)
-            {
-                if (new CultureInfo(lcid).TwoLetterISOLanguageName == culture.TwoLetterISOLanguageName)
-                {
-                    return lcid;
-                }
+                return current;
             }
             return AppSetting.DEFAULT_LANG_CODE;
         }
