@@ -697,7 +697,7 @@ namespace TORDETEC.PlugIn
                                 }
 
                                 maxDevice.modelName = deviceIndex;
-                                maxDevice.dateBackup = dataFileBackup;
+                                maxDevice.dateBackup = dataFileBackup.Replace("_", "").Replace(" ", "");
                           
                                 if (lstMaximum.Count > 0)
                                 {
