@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using TORDETEC.Common;
 using TORDETEC.Common.Downloader;
 using TORDETEC.PlugIn;
@@ -220,6 +223,38 @@ namespace TORDETEC.Tests
             ctrl.DisplayBackupData();
 
             Assert.Equal(APP_ERROR.APP_MSG_PRINTER_DELETE_ERROR, ctrl.DeleteBackup(ctrl.BackupRestoreData.ListData[0]));
+        }
+
+        /// <summary>
+        /// Restore and copy send the backup file to the printer's raw port; the printer counts as
+        /// back only once its start time (now less its SNMP uptime) has moved.
+        /// </summary>
+        [Fact]
+        public void RestoreSendsTheBackupFileToTheRawPort()
+        {
+            BackupRestoreCtrl ctrl = plugged.Controller();
+            Backup(ctrl, Plugged.DeviceFolderID + "_24_03_01 14_30_00$" + Printer.SysName);
+            ctrl.DisplayBackupData();
+            FileBackupData backup = ctrl.BackupRestoreData.ListData[0];
+            var rawPort = new TcpListener(IPAddress.Loopback, 0);
+            rawPort.Start();
+            Environment.SetEnvironmentVariable("DLDPHUTS_RAW_PORT", ((IPEndPoint)rawPort.LocalEndpoint).Port.ToString());
+            Task<byte[]> received = Task.Run(() =>
+            {
+                using (TcpClient client = rawPort.AcceptTcpClient())
+                {
+                    var data = new MemoryStream();
+                    client.GetStream().CopyTo(data);
+                    return data.ToArray();
+                }
+            });
+
+            Assert.Equal(APP_ERROR.APP_NO_ERROR, ctrl.RestoreOrCopy(backup));
+            Assert.Equal(Printer.Data0006, received.Result);
+            Assert.False(ctrl.IsPrinterAccessable());
+
+            rawPort.Stop();
+            Assert.Equal(APP_ERROR.APP_BKP_RESTORE_CANNOT_SEND_DATA, ctrl.RestoreOrCopy(backup));
         }
 
         /// <summary>
