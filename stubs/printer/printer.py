@@ -25,7 +25,6 @@ Start: python3 stubs/printer/printer.py --http-port 8092 --raw-port 9100 --snmp-
 import argparse
 import email.utils
 import base64
-import copy
 import io
 import json
 import os
@@ -295,6 +294,7 @@ class Printer:
         with open(conf, "w") as f:
             f.write(self.snmpd_config())
         env = dict(os.environ, SNMP_PERSISTENT_DIR=conf_dir, MIBS="", MIBDIRS=conf_dir)
+
         self.snmpd = subprocess.Popen(
             [self.args.snmpd, "-f", "-Lf", os.path.join(conf_dir, "snmpd.log"), "-C", "-c", conf,
              "-I", "-interfaces,hrDevice"], env=env, stdin=subprocess.DEVNULL,
@@ -418,6 +418,8 @@ def main(argv=None):
     p.add_argument("--hr-device-descr", default="Kaiji; Controller 1.2.3")
     p.add_argument("--restart-seconds", type=float, default=3.0)
     p.add_argument("--snmpd", default=shutil.which("snmpd") or "/usr/sbin/snmpd")
+    p.add_argument("--stop-at-stdin-end", action="store_true",
+                   help="stop when standard input ends (for a parent process holding a pipe)")
     args = p.parse_args(argv)
 
     printer = Printer(args)
@@ -433,6 +435,8 @@ def main(argv=None):
     stop = threading.Event()
     signal.signal(signal.SIGTERM, lambda *_: stop.set())
     signal.signal(signal.SIGINT, lambda *_: stop.set())
+    if args.stop_at_stdin_end:
+        threading.Thread(target=lambda: (sys.stdin.read(), stop.set()), daemon=True).start()
     try:
         while not stop.wait(0.5):
             pass
