@@ -27,7 +27,6 @@ namespace TORDETEC.Tests
         public readonly Printer Printer = new Printer();
         public readonly Host Host = new Host();
         public readonly Plugin Plugin = new Plugin();
-        public readonly string InitLog;
         private readonly string hostAppData = "TORDETEC.Tests-" + Guid.NewGuid().ToString("N");
 
         public Plugged()
@@ -43,7 +42,6 @@ namespace TORDETEC.Tests
             Plugin.GetXMLFromPlugin("<get><request>IsSupported</request><iconname>P1</iconname></get>");
             string log;
             Assert.True(AppSetting.InitSetting(hostAppData, out log), log);
-            InitLog = log;
         }
 
         /// <summary>
@@ -91,7 +89,7 @@ namespace TORDETEC.Tests
             Assert.Equal(5, AppSetting.gAppSetting.bMaxNum_BackupDevice);
             Assert.Equal("admin", AppSetting.gsDefaultUsername);
             Assert.Equal(Path.Combine(AppSetting.gsAppDataFolder, "Bkup"), AppSetting.gsDataBkup);
-            Assert.EndsWith(Path.Combine("TORDETEC"), AppSetting.gsAppDataFolder);
+            Assert.EndsWith("TORDETEC", AppSetting.gsAppDataFolder);
             Assert.False(File.Exists(AppSetting.gAppSettingFile));
             Assert.False(Directory.Exists(AppSetting.gAppLocalFolderIniTmpPath));
         }
