@@ -53,6 +53,36 @@ namespace ClonerMetro.Tests
             Parent.Show();
             BaseDownloadChain.parrent = Parent;
             PrinterData.Parent = Parent;
+            new Thread(CloseForgottenDialogs) { IsBackground = true }.Start();
+        }
+
+        /// <summary>
+        /// A dialog no test answers would wait forever: it is closed (cancelled) after a minute.
+        /// </summary>
+        private void CloseForgottenDialogs()
+        {
+            var seen = new System.Collections.Generic.Dictionary<Form, DateTime>();
+            while (!Parent.IsDisposed)
+            {
+                Thread.Sleep(1000);
+                try
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != Parent && f.Visible && f.Modal).ToList())
+                    {
+                        if (!seen.ContainsKey(form))
+                        {
+                            seen[form] = DateTime.Now;
+                        }
+                        else if (DateTime.Now - seen[form] > TimeSpan.FromMinutes(1))
+                        {
+                            form.BeginInvoke((Action)form.Close);
+                        }
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
         }
 
         /// <summary>
@@ -168,9 +198,9 @@ namespace ClonerMetro.Tests
 
         public void Dispose()
         {
-            Parent.Dispose();
             Stop(printer);
             Stop(repository);
+            Parent.Dispose();
             try
             {
                 Directory.Delete(DataHome, true);
