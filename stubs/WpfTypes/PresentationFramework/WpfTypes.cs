@@ -35,6 +35,18 @@ namespace System.Windows.Controls
     {
     }
 
+    public class WrapPanel
+    {
+    }
+
+    public class ListView
+    {
+    }
+
+    public class GridViewColumn
+    {
+    }
+
     public class PasswordBox
     {
     }
