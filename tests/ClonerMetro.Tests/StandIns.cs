@@ -24,6 +24,13 @@ namespace ClonerMetro.Tests
         public readonly int HttpPort = FreePort(), RawPort = FreePort(), SnmpPort = FreePort(), RepositoryPort = FreePort();
         public readonly Form Parent;
         private readonly Process printer, repository;
+        private readonly IntPtr display;
+
+        [System.Runtime.InteropServices.DllImport("libX11")]
+        private static extern IntPtr XOpenDisplay(IntPtr name);
+
+        [System.Runtime.InteropServices.DllImport("libX11")]
+        private static extern int XCloseDisplay(IntPtr display);
 
         public StandIns()
         {
@@ -49,6 +56,13 @@ namespace ClonerMetro.Tests
             AppSetting.gAppSetting.urlWidgetCatalog = "http://127.0.0.1:" + RepositoryPort + "/widgetCatalogue.json";
             Assert.True(PrinterData.InitSetting());
 
+            // Xvfb resets whenever its last client leaves, and refuses connections meanwhile (other
+            // test runs come and go): one connection held from here on keeps it up for the forms.
+            for (int i = 0; i < 100 && display == IntPtr.Zero; i++)
+            {
+                display = XOpenDisplay(IntPtr.Zero);
+                Thread.Sleep(display == IntPtr.Zero ? 100 : 0);
+            }
             Parent = new Form();
             Parent.Show();
             BaseDownloadChain.parrent = Parent;
@@ -201,6 +215,10 @@ namespace ClonerMetro.Tests
             Stop(printer);
             Stop(repository);
             Parent.Dispose();
+            if (display != IntPtr.Zero)
+            {
+                XCloseDisplay(display);
+            }
             try
             {
                 Directory.Delete(DataHome, true);
