@@ -62,6 +62,10 @@ namespace ClonerMetro
                 this.wgButton.WgItem = appInfo;
                 this.wgButton.displayMode = Common.CommandFile.DISPLAY_MODE.MODE_OVERVIEW;
                 this.wgButton.SetScale(2.0f);
+                // Scaling moves the tile as well, so it is put back and the labels follow it.
+                this.wgButton.Location = new Point(93, 200);
+                this.lblVersion.Top = this.wgButton.Bottom + 30;
+                this.lblInstalled.Top = this.lblVersion.Bottom + 10;
                 this.labelTitle.Text = appInfo.TextName;
                 this.Text = appInfo.TextName;
                 if (appInfo.Version != null)
