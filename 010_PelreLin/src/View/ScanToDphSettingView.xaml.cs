@@ -21,6 +21,17 @@ namespace PelreLin.View
             InitializeComponent();
         }
 
+        private void FilePassword_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            // A PasswordBox's password can't be bound, so the box itself goes to the command. The
+            // password set by SetFilePassword before DataContext is given is already in the VM.
+            var vm = this.DataContext as ScanToDphSettingVm;
+            if (vm != null)
+            {
+                vm.SettingBase.PasswordChangedCommand.Execute(sender);
+            }
+        }
+
         private void tblDirectionPath_MouseDown(object sender, MouseButtonEventArgs e)
         {
             ShowLocationBrowseFolder(sender, e);
