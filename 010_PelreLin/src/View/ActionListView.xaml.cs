@@ -43,13 +43,9 @@ namespace PelreLin.View
                 UICONTENT_ACTION_CONFIGURATION_NAME);
             if ((actualUiContent != null) && (actualUiContent.DataContext is IConfiguratableImageAction))
             {
-                // The setting UI is created on first check only and kept in the panel afterwards,
-                // so later checks reuse the same instance.
-                if (actualUiContent.Content == null)
-                {
-                    var captureService = actualUiContent.DataContext as IConfiguratableImageAction;
-                    actualUiContent.Content = captureService.SettingUi;
-                }
+                // The panel follows the action's SettingUi, which may be swapped after the check
+                // (the Scan to DPH placeholder gives way to the real view when Initialize ends).
+                actualUiContent.SetBinding(ContentProperty, "SettingUi");
                 actualUiContent.Visibility = Visibility.Visible;
             }
         }
