@@ -63,11 +63,14 @@ namespace DLDPHSBM
         }
 
         /// <summary>
-        /// No dialog here: logs in as LoginAsync does and tells whether it is logged in.
+        /// No dialog here: logs in as LoginAsync does, closes the window it is handed (the
+        /// service's sign-in window closes when done) and tells whether it is logged in.
         /// </summary>
         public bool ShowLoginDialog(object window, CancellationToken token)
         {
-            return LoginAsync("Dph", token).Result;
+            var result = LoginAsync("Dph", token).Result;
+            ((dynamic)window).Close();
+            return result;
         }
 
         /// <summary>
