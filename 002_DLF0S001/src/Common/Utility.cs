@@ -34,53 +34,61 @@ namespace DLF0S001.Common
         /// <returns>Check access control type</returns>
         public static bool CheckAccessControlType(object access)
         {
-            if (access is DirectoryInfo)
+            try
             {
-                var di = (DirectoryInfo)access;
-                //Found access rules allow to execute
-                var dInfoSecurity = di.GetAccessControl();
-                var rules = dInfoSecurity.GetAccessRules(true, true, typeof(NTAccount));
-                foreach (FileSystemAccessRule item in rules)
+                if (access is DirectoryInfo)
                 {
-                    if (item.AccessControlType == AccessControlType.Deny)
+                    var di = (DirectoryInfo)access;
+                    //Found access rules allow to execute
+                    var dInfoSecurity = di.GetAccessControl();
+                    var rules = dInfoSecurity.GetAccessRules(true, true, typeof(NTAccount));
+                    foreach (FileSystemAccessRule item in rules)
                     {
-                        return false;
+                        if (item.AccessControlType == AccessControlType.Deny)
+                        {
+                            return false;
+                        }
                     }
                 }
-            }
-            else if (access is FileInfo)
-            {
-                var fi = (FileInfo)access;
-                //Found access rules allow to execute
-                var fInfoSecurity = fi.GetAccessControl();
-                var rules = fInfoSecurity.GetAccessRules(true, true, typeof(NTAccount));
-                foreach (FileSystemAccessRule item in rules)
+                else if (access is FileInfo)
                 {
-                    if (item.AccessControlType == AccessControlType.Deny)
+                    var fi = (FileInfo)access;
+                    //Found access rules allow to execute
+                    var fInfoSecurity = fi.GetAccessControl();
+                    var rules = fInfoSecurity.GetAccessRules(true, true, typeof(NTAccount));
+                    foreach (FileSystemAccessRule item in rules)
                     {
-                        return false;
+                        if (item.AccessControlType == AccessControlType.Deny)
+                        {
+                            return false;
+                        }
                     }
                 }
-            }
-            else if (access is string)
-            {
-                var fi = new FileInfo((string)access);
-                //Found access rules allow to execute
-                var fInfoSecurity = fi.GetAccessControl();
-                var rules = fInfoSecurity.GetAccessRules(true, true, typeof(NTAccount));
-                foreach (FileSystemAccessRule item in rules)
+                else if (access is string)
                 {
-                    if (item.AccessControlType == AccessControlType.Deny)
+                    var fi = new FileInfo((string)access);
+                    //Found access rules allow to execute
+                    var fInfoSecurity = fi.GetAccessControl();
+                    var rules = fInfoSecurity.GetAccessRules(true, true, typeof(NTAccount));
+                    foreach (FileSystemAccessRule item in rules)
                     {
-                        return false;
+                        if (item.AccessControlType == AccessControlType.Deny)
+                        {
+                            return false;
+                        }
                     }
                 }
+                else
+                {
+                    return false;
+                }
+                return true;
             }
-            else
+            catch (PlatformNotSupportedException)
             {
-                return false;
+                // Mono has no Windows access rules on files: no deny rule.
+                return true;
             }
-            return true;
         }
 
         /// <summary>
