@@ -173,14 +173,13 @@ namespace DLF0S001.Common
 
                 var folderCurrect = DateTime.Now.ToString(Constant.FORMAT_DATETIME) + Constant.LOG_SEPERATE + Constant.DATA_TEMP_FOLDER_LOG;
                 var di = new DirectoryInfo(m_pathTempFolder);
-                var currectPath = di.Parent != null ? di.Parent.FullName + "\\" : m_pathTempFolder;
+                var currectPath = di.Parent != null ? di.Parent.FullName + Path.DirectorySeparatorChar : m_pathTempFolder;
                 if (!currectPath.Equals(folderCurrect))
                 {
                     //Change folder logDate
-                    m_pathTempFolder = di.Parent != null ? di.Parent.FullName + "\\" + folderCurrect : m_pathTempFolder;
+                    m_pathTempFolder = di.Parent != null ? Path.Combine(di.Parent.FullName, folderCurrect) : m_pathTempFolder;
                     Utility.CreateFolderTemp(m_pathTempFolder);
-                    m_fullPathLocal = string.Format("{0}{1}",
-                        m_pathTempFolder, m_fileName);
+                    m_fullPathLocal = Path.Combine(m_pathTempFolder, m_fileName);
                 }
 
                 if (!File.Exists(m_fullPathLocal))
