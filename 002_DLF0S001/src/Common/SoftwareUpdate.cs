@@ -110,6 +110,8 @@ namespace DLF0S001.Common
                 moduleSw.ExecDir = body.file.execution.execcommand.dir;
                 moduleSw.ExecLog = body.file.execution.execcommand.log;
                 LogCtrl.WritelogInfo("ServiceUpdate/GetSoftwareInfo/ExecLog: " + body.file.execution.execcommand.log);
+                // The newer answer replaces the module's earlier entry.
+                lstModule.RemoveAll(x => x != null && inModuleId.Equals(x.moduleID));
                 lstModule.Add(moduleSw);
 
                 //////Compose x003
