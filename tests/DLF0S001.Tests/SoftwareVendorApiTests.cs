@@ -169,7 +169,7 @@ namespace DLF0S001.Tests
             Assert.False(api.SiLaunchSw(FilePath("missing.xml")));
         }
 
-        private string WriteServerAnswer(string version)
+        private string WriteServerAnswer(string version, long size = 10)
         {
             string file = FilePath("server.xml");
             File.WriteAllText(file,
@@ -177,14 +177,14 @@ namespace DLF0S001.Tests
                 "<file href=\"http://127.0.0.1/update.exe\">" +
                 "<description lang=\"en\">Fixes</description>" +
                 "<version name=\"v\">" + version + "</version>" +
-                "<verify size=\"10\" />" +
+                "<verify size=\"" + size + "\" />" +
                 "<execution><extract type=\"self\" par=\"/x \" /><exec-command com=\"setup.exe\" par=\"/s\" dir=\"bin\" log=\"result.log\" /></execution>" +
                 "</file></body></root>");
             return file;
         }
 
         [Fact]
-        public void GetSwInfo_GivesTheUpdateOfANewerVersion_ThenItsVerifyData()
+        public void GetSwInfo_GivesTheUpdateOfANewerVersion_ThenItsVerifyData_WhichANewerAnswerReplaces()
         {
             IFApi api = new SoftwareVendorAPI();
             string serverFile = WriteServerAnswer("2.0.0.0");
@@ -206,6 +206,26 @@ namespace DLF0S001.Tests
             Assert.Equal("setup.exe", verify.ExecCom);
             Assert.Equal("bin", verify.ExecDir);
             Assert.Null(api.SiGetVerify("{unknown}"));
+
+            Assert.True(api.SiGetSwInfo(ModuleId, WriteServerAnswer("3.0.0.0", 4242), outFile, ref rc));
+            Assert.Equal("4242", api.SiGetVerify(ModuleId).verify);
+        }
+
+        [Fact]
+        public void SwUpdate_RunsTheExtractedCommand_AndGivesTheCodeItWrote_LoggingInTheLogFolder()
+        {
+            IFApi api = new SoftwareVendorAPI();
+            string logFile = Path.Combine(Common.LogCtrl.m_pathTempFolder, "DLF0S001LogFile.txt");
+            // A self-extracting download: "/x <folder>" writes <folder>/update/bin/setup.exe.
+            string update = FilePath("update.exe");
+            File.WriteAllText(update, "#!/bin/sh\nmkdir -p $2/update/bin\nprintf '#!/bin/sh\\necho 7 >%s\\n' $2/update/bin/result.log >$2/update/bin/setup.exe\nchmod +x $2/update/bin/setup.exe\n");
+            Process.Start("chmod", "+x " + update).WaitForExit();
+            int rc = 0;
+            Assert.True(api.SiGetSwInfo(ModuleId, WriteServerAnswer("2.0.0.0", new FileInfo(update).Length), FilePath("IF_SwInfo.xml"), ref rc));
+
+            Assert.True(api.SiSwUpdate(update, ModuleId, ref rc));
+            Assert.Equal(7, rc);
+            Assert.Contains(_folder, File.ReadAllText(logFile));
         }
 
         [Fact]
