@@ -1,5 +1,5 @@
 // Example host: does the part of the hub host program that loads the plug-ins and the IFApi
-// library, and no more. It is not part of the suite; see examples/PluginHost/README.md.
+// library, and no more. It is not part of the suite; see the root README.md.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
