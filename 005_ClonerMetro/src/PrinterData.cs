@@ -372,12 +372,12 @@ namespace ClonerMetro
             {
                 string srcAddress = string.Empty;
 
-                // The fallback lookup uses the raw Address parameter, port included, or the
+                // The fallback lookup uses the Address parameter without its port, or the
                 // address the printer name resolves to. It matches only if that text equals a
                 // stored address exactly.
                 if (string.IsNullOrEmpty(GetParameter.PrinterName))
                 {
-                    srcAddress = GetParameter.Address;
+                    srcAddress = gThreadGetPrinterInfo_Name;
                 }
                 else
                 {

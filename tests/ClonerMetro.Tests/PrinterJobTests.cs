@@ -165,6 +165,29 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public async Task RememberedCommunityIsUsedWhenTheAddressHasAPort()
+        {
+            // As a start whose SNMP dialog had "public" typed and Remember ticked left it.
+            DlgSetSNMP.IsRemember = DlgSetSNMP.EnableSNMPv2 = true;
+            PrinterData.gPrinterList.Add(new PRINT_SETTING { macAddress = "00-80-92-4A-10-01", ipv4Address = "127.0.0.1", mibCommunity = "public", SNMPCommunity = "v2" });
+            Assert.True(PrinterData.WriteAllSettingToINI());
+            DlgSetSNMP.IsRemember = DlgSetSNMP.EnableSNMPv2 = false;
+            AppSetting.gAppSetting.mibCommunity = "wrong";
+            Task<bool> message = StandIns.Answer<DlgMessageBox>(box => StandIns.Click(box, "btn_OK"));
+            Task<bool> snmp = StandIns.Answer<DlgSetSNMP>(dialog =>
+            {
+                StandIns.Type(dialog, "txtComunityName", "public");
+                StandIns.Click(dialog, "btn_OK");
+            });
+
+            Assert.True(PrinterData.InitSettingParameter());
+
+            Assert.False(await message);
+            Assert.False(await snmp);
+            Assert.Equal("public", PrinterData.gPrinterSetting.mibCommunity);
+        }
+
+        [Fact]
         public void PrintersSettingIsWrittenAndReadBack()
         {
             PRINT_SETTING printer = FindPrinter();
