@@ -94,7 +94,7 @@ namespace ClonerMetro
             ManagerFont.ApplyToControls(this.Controls);
             this.bDlgResult = false;
 
-            this.lblError.ForeColor = Color.Transparent;
+            this.lblError.ForeColor = Color.White;
             this.lblError.Font = new Font(this.Font.FontFamily, 18);
 
             ManagerFont.ApplyFont("Museo Sans For Torritix", this.lblError);
