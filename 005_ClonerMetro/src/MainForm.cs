@@ -977,9 +977,9 @@ namespace ClonerMetro
                         {
                             while (gThreadGetPrinterInfo_Data.currentPrinterInfo == null)
                             {
-                                // The dialog is built and shown from this worker thread, with
-                                // parrent as owner.
-                                DlgSetHttpPort dlgSetHttpPort = new DlgSetHttpPort(parrent, DlgSetHttpPort.TypeInputDialog.Normal);
+                                // The dialog is built and shown on the UI thread, with parrent
+                                // as owner; this worker waits for the answer.
+                                DlgSetHttpPort dlgSetHttpPort = (DlgSetHttpPort)Invoke(new Func<DlgSetHttpPort>(() => new DlgSetHttpPort(parrent, DlgSetHttpPort.TypeInputDialog.Normal)));
                                 if (!string.IsNullOrEmpty(gThreadGetPrinterInfo_Data.ipv4Address))
                                 {
                                     dlgSetHttpPort.url = gThreadGetPrinterInfo_Data.ipv4Address;
@@ -988,7 +988,7 @@ namespace ClonerMetro
                                 {
                                     dlgSetHttpPort.url = gThreadGetPrinterInfo_Data.ipv6Address;
                                 }
-                                if (dlgSetHttpPort.ShowDialog() == DialogResult.OK)
+                                if ((DialogResult)Invoke(new Func<DialogResult>(dlgSetHttpPort.ShowDialog)) == DialogResult.OK)
                                 {
                                     gThreadGetPrinterInfo_Data.port = dlgSetHttpPort.cert_port;
                                     gThreadGetPrinterInfo_Data = getPrinterInfoFromDataFile.GetPrinterInfo(gThreadGetPrinterInfo_Data);
