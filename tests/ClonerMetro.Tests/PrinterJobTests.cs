@@ -165,7 +165,7 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
-        public async Task RememberedCommunityIsUsedWhenTheAddressHasAPort()
+        public void RememberedCommunityIsUsedWhenTheAddressHasAPort()
         {
             // As a start whose SNMP dialog had "public" typed and Remember ticked left it.
             DlgSetSNMP.IsRemember = DlgSetSNMP.EnableSNMPv2 = true;
@@ -182,8 +182,12 @@ namespace ClonerMetro.Tests
 
             Assert.True(PrinterData.InitSettingParameter());
 
-            Assert.False(await message);
-            Assert.False(await snmp);
+            // Waited for on this thread: resumed on another, the next tests would run away from
+            // the thread Parent was made on, and a dialog over Parent would wait for it forever.
+#pragma warning disable xUnit1031
+            Assert.False(message.Result);
+            Assert.False(snmp.Result);
+#pragma warning restore xUnit1031
             Assert.Equal("public", PrinterData.gPrinterSetting.mibCommunity);
         }
 
