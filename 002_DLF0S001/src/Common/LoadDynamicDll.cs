@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace DLF0S001.Common
 {
@@ -14,6 +15,9 @@ namespace DLF0S001.Common
 
         [UnmanagedFunctionPointer(CallingConvention.StdCall, CharSet = CharSet.Unicode)]
         public delegate bool SiGetSWVersion(ref string outVersionString, ref int ioVersionString);
+
+        [UnmanagedFunctionPointer(CallingConvention.StdCall, CharSet = CharSet.Unicode)]
+        private delegate bool SiGetSWVersionBuffer(StringBuilder outVersionString, ref int ioVersionString);
 
         [UnmanagedFunctionPointer(CallingConvention.StdCall, CharSet = CharSet.Auto)]
         public delegate bool SiCompSWVersion(string inCompVersionString, ref int outResultCode);
@@ -38,13 +42,13 @@ namespace DLF0S001.Common
                 {
                     return value;
                 }
-                Common.LoadDynamicDll.SiGetSWVersion fnSiGetSWVersion = (Common.LoadDynamicDll.SiGetSWVersion)Marshal.GetDelegateForFunctionPointer(func, typeof(Common.LoadDynamicDll.SiGetSWVersion));
+                SiGetSWVersionBuffer fnSiGetSWVersion = (SiGetSWVersionBuffer)Marshal.GetDelegateForFunctionPointer(func, typeof(SiGetSWVersionBuffer));
                 // Passed by reference as the export's length argument.
                 int lengthOfValue = 1024;
-                string tmpValue = string.Empty;
-                if (fnSiGetSWVersion(ref tmpValue, ref lengthOfValue))
+                StringBuilder tmpValue = new StringBuilder(lengthOfValue);
+                if (fnSiGetSWVersion(tmpValue, ref lengthOfValue))
                 {
-                    value = tmpValue;
+                    value = tmpValue.ToString();
                 }
                 return value;
             }
