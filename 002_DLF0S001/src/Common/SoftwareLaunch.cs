@@ -144,12 +144,12 @@ namespace DLF0S001.Common
                             foreach (var driver in model.DriverName)
                             {
                                 // Drivers are compared case-insensitively, while the port type
-                                // must match exactly, for example "USB" or "TCP_IP". The break
-                                // only leaves the driver loop for the current model.
+                                // must match exactly, for example "USB" or "TCP_IP". The first
+                                // match adds the software once and ends the search.
                                 if (driver.ToLower().Equals(objPrinterSetting.DriverName.ToLower()) && model.PortName.Contains(objPrinterSetting.PortType))
                                 {
                                     objSoftwareList.Body.listSw.Add(soft);
-                                    break;
+                                    return;
                                 }
                             }
                         }
