@@ -120,10 +120,9 @@ namespace DLF0S001.Common
         {
             var path = string.Empty;
 
-            path = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
-            path = Path.GetDirectoryName(path);
+            path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
-            return Path.Combine(path, "Application Data\\" + fileName);
+            return Path.Combine(path, fileName);
         }
 
         /// <summary>
@@ -324,7 +323,7 @@ namespace DLF0S001.Common
             try
             {
                 var DeserializerObject = new XmlSerializer(typeof(T));
-                openFileStream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+                openFileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 var readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
                 T obj;
                 using (XmlReader reader = XmlReader.Create(openFileStream, readerSettings))
