@@ -165,12 +165,10 @@ namespace VELMEREN.Common
         {
             string tempPath = string.Empty;
 
-            // The parent of the shared Documents folder is used as the base for the "Application
-            // Data\Temp" path.
-            tempPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
-            tempPath = Path.GetDirectoryName(tempPath);
+            // The all-users application data folder is used as the base for the "Temp" path.
+            tempPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
-            return Path.Combine(tempPath, "Application Data\\Temp\\" + fileName);
+            return Path.Combine(tempPath, "Temp\\" + fileName);
         }
 
 
