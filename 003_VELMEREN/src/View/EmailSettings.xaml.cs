@@ -1444,6 +1444,10 @@ namespace VELMEREN.View
                             if (NativeMethods.PiSetTargetPrinter(printerName))
                             {
                                 blPJL = NativeMethods.PiIsSendPJL();
+                                if (!blPJL && ++retry == 3)
+                                {
+                                    break;
+                                }
                             }
                             else
                             {
