@@ -74,6 +74,29 @@ namespace SybevanAction.Tests
             Assert.True(OnOtherThread(() => new ApplicationMutex(_model).GetHandle()));
         }
 
+        /// <summary>
+        /// Runs Dispose(false) as the finalizer does.
+        /// </summary>
+        private class FinalizedMutex : ApplicationMutex
+        {
+            public FinalizedMutex(string model) : base(model) { }
+
+            public void RunFinalizer()
+            {
+                Dispose(false);
+            }
+        }
+
+        [Fact]
+        public void FinalizingAnOwnedMutexOnAnotherThreadDoesNotThrow()
+        {
+            var mutex = new FinalizedMutex(_model);
+            Assert.True(mutex.GetHandle());
+
+            // The finalizer thread never owns the mutex; a throw there ends the process.
+            Assert.Null(OnOtherThread(() => Record.Exception(() => mutex.RunFinalizer())));
+        }
+
         [Fact]
         public void StartAfterAnInstanceEndedWithoutReleasingBecomesTheRunningOne()
         {

@@ -49,8 +49,9 @@ namespace SybevanAction.Common
         {
             if (!_disposed)
             {
-                // Release only when owned, because releasing a mutex that is not owned throws.
-                if (_handled)
+                // Release only when owned and on an explicit Dispose, because releasing a mutex from a
+                // thread that does not own it (such as the finalizer thread) throws.
+                if (_handled && disposing)
                 {
                     _handled = false;
                     _mutex.ReleaseMutex();
