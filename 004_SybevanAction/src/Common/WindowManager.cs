@@ -184,6 +184,11 @@ namespace SybevanAction.Common
                 {
                     MainWindow window = _windowStack.Last();
                     CloseWindow(window);
+                    lock (_lock)
+                    {
+                        // Closed may not fire if closing threw or the window was no longer open
+                        _windowStack.Remove(window);
+                    }
                 }
             }));
         }
