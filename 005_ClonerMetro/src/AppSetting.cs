@@ -162,7 +162,11 @@ namespace ClonerMetro
 						return false;
 					gAppSettingFile = Path.Combine(AppSetting.gsAppDataFolder, _SETTING_TEMP_FILE);
                     gAppSettingPrinterIndenifire = Path.Combine(AppSetting.gsAppDataFolder, _SETTING_TEMP_PRINTER_IDENTIFIRE);
+					if (File.Exists(gAppSettingFile))
+						File.Delete(gAppSettingFile);
 					File.Move(gAppLocalFileIniTmpPath, gAppSettingFile);
+                    if (File.Exists(gAppSettingPrinterIndenifire))
+                        File.Delete(gAppSettingPrinterIndenifire);
                     File.Move(gAppLocalPrinterIndentifireIniTmpPath, gAppSettingPrinterIndenifire);
 					Directory.Delete(gAppLocalFolderIniTmpPath, true);
 					AppSetting.isFileDebug = false;

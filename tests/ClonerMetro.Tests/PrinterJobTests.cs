@@ -216,6 +216,23 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public void SettingsLoadWhenAnEarlierStartLeftItsDecodedCopies()
+        {
+            // A start that ended before its clean-up leaves both decoded copies in the data folder.
+            System.IO.File.WriteAllText(AppSetting.gAppSettingFile, "[GENERAL]\n");
+            System.IO.File.WriteAllText(AppSetting.gAppSettingPrinterIndenifire, "[Models]\n");
+            try
+            {
+                Assert.True(AppSetting.InitSetting());
+                Assert.Equal("KJSMRT-AIO-AG-B", AppSetting.ListPrinterIdentifier["Kaiji"]);
+            }
+            finally
+            {
+                AppSetting.gAppSetting.urlWidgetCatalog = "http://127.0.0.1:" + standIns.RepositoryPort + "/widgetCatalogue.json";
+            }
+        }
+
+        [Fact]
         public void ModelListedTwiceInPrinterIndentifireKeepsTheFirstName()
         {
             string file = System.IO.Path.Combine(standIns.DataHome, "PrinterIndentifireTwice.ini");
