@@ -39,7 +39,7 @@ namespace ClonerMetro.AutoUpdate
                    downloadUpdateFileThread = new Thread(new ThreadStart(DownloadUpdateFiles));
                    downloadUpdateFileThread.Start();
                    downloadUpdateFileThread.Join();
-                   if(isDownloadUpdateFileSuccess || Directory.Exists(updatedFileDownloadFolderPath))
+                   if(isDownloadUpdateFileSuccess && Directory.Exists(updatedFileDownloadFolderPath))
                    {
                         string msg1 = string.Format(Localize.GetLocalize("MSG_CONF_CLOSE_APP_AUTO_UPDATE"), AppSetting.gAppSetting.printerName);
                         DialogResult r = DlgMessageBox.Show(msg1, DlgMessageBox.enumMessageButton.OKDefaultCancel, parrent);
