@@ -100,7 +100,6 @@ namespace ClonerMetro.Common.Downloader
                     {
                         GetHttpWebRequest getWebRequest = new GetHttpWebRequest(url, credential, defaultUserAgent, defaultProxy);
                         getWebRequest.TimeoutType = timeoutType;
-                        ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
                         WebRequest req = getWebRequest.ResultHttpWebRequest;
                         
                         using (HttpWebResponse hrep = req.BetterGetResponse() as HttpWebResponse)
