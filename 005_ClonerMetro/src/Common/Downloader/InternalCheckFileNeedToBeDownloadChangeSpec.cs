@@ -125,8 +125,12 @@ namespace ClonerMetro.Common.Downloader
                     {
                         GetHttpWebRequest getWebRequest = new GetHttpWebRequest(url, credential, defaultUserAgent, defaultProxy);
                         getWebRequest.TimeoutType = timeoutType;
-                        ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
                         req = getWebRequest.ResultHttpWebRequest;
+                        if (serverType == ServerType.Printer)
+                        {
+                            // The printer's own (self-signed) certificate is accepted; other servers are checked.
+                            ((HttpWebRequest)req).ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+                        }
 
                         timer_check.Change(0, 3000);
 
