@@ -102,7 +102,11 @@ namespace ClonerMetro.Common.Downloader
 
                     using (ClonerWebClient client = new ClonerWebClient(timeoutType))
                     {
-                        ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+                        if (serverType == ServerType.Printer)
+                        {
+                            // The printer's own (self-signed) certificate is accepted; other servers are checked.
+                            client.CertificateValidation = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+                        }
                         client.Headers.Add("user-agent", defaultUserAgent);
                         if (!url.Contains("https") && defaultProxy != null)
                         {
