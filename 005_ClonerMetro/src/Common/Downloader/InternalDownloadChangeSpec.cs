@@ -173,7 +173,17 @@ namespace ClonerMetro.Common.Downloader
 
                         downloadThread = new Thread(() =>
                         {
-                            webClient.DownloadFileAsync(new Uri(url), Path.Combine(folderPath, fileName), MyMA);
+                            try
+                            {
+                                webClient.DownloadFileAsync(new Uri(url), Path.Combine(folderPath, fileName), MyMA);
+                            }
+                            catch (Exception ex)
+                            {
+                                gEx = ex;
+                                timer_check.Dispose();
+                                MyMA.Set();
+                                return;
+                            }
                             Trace.WriteLine("end DownloadFileAsync method");
                             Trace.WriteLine("start timer_check.Change");
                             timer_check.Change(0, 3000);
