@@ -44,6 +44,8 @@ namespace ClonerMetro.Tests
             Assert.False(Parse("-a", "127.0.0.1:70000"));
             Assert.False(Parse("a", "127.0.0.1"));
             Assert.False(Parse("-a", "127.0.0.1", "-x", "1"));
+            // A flag without its value.
+            Assert.False(Parse("-a", "127.0.0.1", "-m"));
             Assert.False(GetParameter.StartByCommandLine);
         }
     }

@@ -74,10 +74,14 @@ namespace ClonerMetro.Common
                 Trace.WriteLine("Number of parameters is wrong");
             }
 
-            // Arguments are read in flag and value pairs, so an odd count reads past the end of
-            // the array.
+            // Arguments are read in flag and value pairs; a flag without a value stops parsing.
             for (nParams = 0; nParams < totalParam; nParams += 2)
             {
+                if (nParams + 1 >= totalParam)
+                {
+                    Trace.WriteLine(MethodBase.GetCurrentMethod().Name + ": ERROR. Parameter has no value: " + args[nParams].Trim());
+                    return false;
+                }
                 if (!args[nParams].Trim().StartsWith(PRE_PARAM_CHAR))
                 {
                     Trace.WriteLine("Params start with wrong character.");
