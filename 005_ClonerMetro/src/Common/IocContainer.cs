@@ -56,11 +56,15 @@ namespace ClonerMetro.Common
 			// We will get the initialize method, which is the method "" in C#
 			var initializeMethod = resolvedType.GetMethod(string.Empty);
 						
-			// Get its parameter infos
-			var initializeMethodParameterInfos = initializeMethod.GetParameters();
+			// Get its parameter infos, if the type has such a method
+			var initializeMethodParameterInfos = initializeMethod != null ? initializeMethod.GetParameters() : new ParameterInfo[0];
 			
 			// Then go recursive build/resolve the parameters if any
-			result = initializeMethod.Invoke(instance, ResolveParameters(initializeMethodParameterInfos).ToArray());
+			if (initializeMethod != null)
+			{
+				initializeMethod.Invoke(instance, ResolveParameters(initializeMethodParameterInfos).ToArray());
+			}
+			result = instance;
 			
 			return result;
 		}
