@@ -103,10 +103,10 @@ namespace ClonerMetro.Common.JSon
                 {
                     var arrCell = (Dictionary<string, object>)widgetArray[i];
                     Lang_Text value = new Lang_Text();
-                    // The element is picked by array position, so item 0 takes the first pair,
-                    // item 1 the second, and so on; a cell with fewer pairs is skipped.
-                    value.lang = arrCell.ElementAt(i).Key.ToString();
-                    value.text = arrCell.ElementAt(i).Value.ToString();
+                    // Each cell holds one language/text pair, so its first pair is taken;
+                    // an empty cell is skipped.
+                    value.lang = arrCell.ElementAt(0).Key.ToString();
+                    value.text = arrCell.ElementAt(0).Value.ToString();
                     result.Add(value);
                 }
                 catch { }
