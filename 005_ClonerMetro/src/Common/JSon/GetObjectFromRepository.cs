@@ -61,8 +61,11 @@ namespace ClonerMetro.Common.JSon
 
             // value out of username and password to cache
 
-            Out_username = getJsonStringFromRepository.Out_username;
-            Out_password = getJsonStringFromRepository.Out_password;
+            if (getJsonStringFromRepository != null)
+            {
+                Out_username = getJsonStringFromRepository.Out_username;
+                Out_password = getJsonStringFromRepository.Out_password;
+            }
         }
 
 
