@@ -250,9 +250,13 @@ namespace ClonerMetro.Common
             var match = endpointRegex.Match(hostPort);
             if (!match.Success) return null;
             // A missing port yields port 0. Returns null for host names or malformed text.
+            int port = 0;
+            if (!IPAddress.TryParse(match.Groups["ip"].Value, out address)) return null;
+            if (!string.IsNullOrEmpty(match.Groups["port"].Value) &&
+                (!int.TryParse(match.Groups["port"].Value, out port) || !IsValidPort(port))) return null;
             return new IPEndPoint(
-               IPAddress.Parse(match.Groups["ip"].Value),
-               match.Groups["port"] != null && !string.IsNullOrEmpty(match.Groups["port"].ToString()) ? int.Parse(match.Groups["port"].Value) : 0
+               address,
+               port
             );
         }
 
