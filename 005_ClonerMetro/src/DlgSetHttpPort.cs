@@ -99,8 +99,7 @@ namespace ClonerMetro
 
             ManagerFont.ApplyFont("Museo Sans For Torritix", this.lblError);
 
-            // This static subscription is never removed in the shown code, so the handler keeps
-            // the form reachable after it closes.
+            // This static subscription is removed in Form_Closed.
             SystemEvents.DisplaySettingsChanged += new EventHandler(this.SystemEvents_DisplaySettingsChanged);
         }
 
@@ -181,6 +180,7 @@ namespace ClonerMetro
         private void Form_Closed(object sender, EventArgs e)
         {
             KBHook.UnhookWindowsHookEx();
+            SystemEvents.DisplaySettingsChanged -= new EventHandler(this.SystemEvents_DisplaySettingsChanged);
             if (this.backgroundForm != null)
             {
                 this.backgroundForm.Dispose();
