@@ -196,15 +196,14 @@ namespace ClonerMetro
             lblAgrPrivacy.Text = sText;
             this.Text = sWindowsTitle;
 
-            // A preset user name fills the v3 fields. Only when no user name is given does the
-            // SNMPv3 type select the v3 radio here.
+            // A preset user name fills the v3 fields. The SNMPv3 type selects the v3 radio here.
             if (!string.IsNullOrEmpty(user_name))
             {
                 txt_UserName.Text = user_name;
                 txt_AuthenticationPass.Text = cert_pass;
                 chk_Remember.Checked = cert_bSavePass;
             }
-            else if (typeDialog == TypeInputDialog.SNMPv3)
+            if (typeDialog == TypeInputDialog.SNMPv3)
             {
                 this.radioSNMPv3.Checked = true;
                 this.radioSNMPv2.Checked = false;
@@ -245,14 +244,13 @@ namespace ClonerMetro
         void SetComboAuthenticalData()
         {
             // Items come from a comma-separated setting, trimmed, with empty entries skipped. For
-            // example, " MD5, ,SHA" gives MD5 at index 0 and SHA at index 2, with the index past
-            // the count.
+            // example, " MD5, ,SHA" gives MD5 at index 0 and SHA at index 1.
             string[] characters = AppSetting.AuthenticationPasswordAlgorithmData.Split(',');
             for (int i = 0; i < characters.Length; i++)
             {
                 if (!string.IsNullOrEmpty(characters[i].Trim()))
                 {
-                    this.cbAuthenAgr.Items.Insert(i, characters[i].Trim());
+                    this.cbAuthenAgr.Items.Add(characters[i].Trim());
                 }
             }
         }
@@ -263,7 +261,7 @@ namespace ClonerMetro
             {
                 if (!string.IsNullOrEmpty(characters[i].Trim()))
                 {
-                    this.cbPrivacyAgr.Items.Insert(i, characters[i].Trim());
+                    this.cbPrivacyAgr.Items.Add(characters[i].Trim());
                 }
             }
         }
@@ -278,9 +276,9 @@ namespace ClonerMetro
                 UserName = this.txt_UserName.Text.Trim();
                 PasswordAuthentication = this.txt_AuthenticationPass.Text.Trim();
                 PasswordPolicy = this.txtPrivacyPassword.Text.Trim();
-                // SelectedItem is dereferenced here, so a v3 OK with no algorithm selected throws.
-                AuthenticationAlgori = this.cbAuthenAgr.SelectedItem.ToString();
-                PrivacyAlgori = this.cbPrivacyAgr.SelectedItem.ToString();
+                // With no algorithm selected, an empty string is stored.
+                AuthenticationAlgori = Convert.ToString(this.cbAuthenAgr.SelectedItem);
+                PrivacyAlgori = Convert.ToString(this.cbPrivacyAgr.SelectedItem);
 
 
             }
@@ -304,6 +302,7 @@ namespace ClonerMetro
         private void Form_Closed(object sender, System.EventArgs e)
         {
             KBHook.UnhookWindowsHookEx();
+            SystemEvents.DisplaySettingsChanged -= (new EventHandler(this.SystemEvents_DisplaySettingsChanged));
             
             // Close and dispose background form.
             if (backgroundForm != null)
