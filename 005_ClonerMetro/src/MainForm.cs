@@ -1303,8 +1303,8 @@ namespace ClonerMetro
             gThreadInstallUninstallUpdateWidget = null;
             timer_InstallUninstallUpdateWidget.Stop();
             displayControlWhileUpdateWidget(ControlStatus.selectable);
-            // FinishUpdate runs here only when the user confirms the message. The printer is still
-            // added to dicUpdatingPrinter below and polling still starts.
+            // FinishUpdate runs here only when the user confirms the message. The printer is not
+            // added to dicUpdatingPrinter and polling does not start.
             if (gThreadInstallUninstallUpdateWidget_result == APP_ERROR.APP_PRINTER_LIST_PRN_WIDGET_NOT_WORK)
             {
                 DialogResult dialogResult = DisplayMessage(gThreadInstallUninstallUpdateWidget_result);
@@ -1312,12 +1312,14 @@ namespace ClonerMetro
                 {
                     FinishUpdate();
                 }
+                return;
             }
             Trace.WriteLine(MethodBase.GetCurrentMethod().Name + ": add Printer index : " + gThreadGetPrinterInfo_Index + " to dicUpdatingPrinter");
             KeyValuePair<PRINT_SETTING, DateTime> value = new KeyValuePair<PRINT_SETTING, DateTime>(gThreadGetPrinterInfo_Data, DateTime.Now);
             // Dictionary.Add throws if this printer index is already present. FinishUpdate removes
             // the entry, and that keeps the index unique across repeated Apply clicks.
             InstallUninstallUpdateWidgetData.dicUpdatingPrinter.Add(gThreadGetPrinterInfo_Index, value);
+            timeTick_waitRespond = 0;
             timer_printerRespondAfterUpdate.Interval = 10000;
             timer_printerRespondAfterUpdate.Start();
         }
@@ -1750,9 +1752,9 @@ namespace ClonerMetro
         }
 
         /// <summary>
-        /// Returns false if any of the six parts is not an integer. Otherwise each part is compared
-        /// on its own. Example: server 1.3.0 and printer 2.0.5 give false, because the minor 0 is
-        /// below 3, even though the major is higher.
+        /// Returns false if any of the six parts is not an integer. Otherwise the parts are compared
+        /// from major down. Example: server 1.3.0 and printer 2.0.5 give true, because the major is
+        /// higher.
         /// </summary>
         private bool compareWidgetFrameWork(WidgetAppInfo widgetServerInfo, PrinterInfo widgetPrinterInfo)
         {
@@ -1766,7 +1768,7 @@ namespace ClonerMetro
             {
                 return false;
             }
-            if (nPrinterMajor >= nServerMajor && nPrinterMinor >= nServerMinor && nPrinterRevision >= nServerRevision)
+            if (nPrinterMajor > nServerMajor || (nPrinterMajor == nServerMajor && (nPrinterMinor > nServerMinor || (nPrinterMinor == nServerMinor && nPrinterRevision >= nServerRevision))))
             {
                 return true;
             }
