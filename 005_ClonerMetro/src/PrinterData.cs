@@ -301,9 +301,9 @@ namespace ClonerMetro
             string existingPrivacyAlgorithm = string.Empty;
             string existingSNMPCommunity = string.Empty;
             string existingPort = string.Empty;
-            // Receives the section number of the stored entry that matched. It stays 0 when
+            // Receives the section number of the stored entry that matched. It stays -1 when
             // nothing matched.
-            int check = 0;
+            int check = -1;
             bool isExitPrinterInfo = false;
 
             gThreadGetPrinterInfo_Result = new PRINT_SETTING();
@@ -509,7 +509,7 @@ namespace ClonerMetro
                                         // the new MAC and, when "remember" is ticked, the typed
                                         // community. Clone keeps the list entry itself untouched
                                         // until Replace stores the copy.
-                                        if (gPrinterList.Count > 0)
+                                        if (gPrinterList.Count > 0 && check >= 0)
                                         {
                                             //Sửa thông tin của list
                                             PRINT_SETTING psetting = gPrinterList[check].Clone();
@@ -519,7 +519,7 @@ namespace ClonerMetro
                                             }
                                             psetting.macAddress = sMacAddress.ToString();
 
-                                            if (check > 0)
+                                            if (check >= 0)
                                             {
                                                 PrinterData.Replace(psetting, check);
                                             }
@@ -946,6 +946,15 @@ namespace ClonerMetro
             {
                 System.Diagnostics.Trace.WriteLine(MethodBase.GetCurrentMethod().Name + " : " + ex.Message + "\n" + ex.StackTrace);
                 return false;
+            }
+            finally
+            {
+                try
+                {
+                    if (File.Exists(gPrinterSettingFile))
+                        File.Delete(gPrinterSettingFile);
+                }
+                catch (Exception) { }
             }
 
             return true;
