@@ -23,6 +23,7 @@ namespace ClonerMetro.WidgetInstallUninstallUpdate
             lock (this)
             {
                 PrinterInfo printerInfo = new PrinterInfo();
+                getObjFromRepo = null;
                 try
                 {
                     // Get the URL of the server
@@ -77,8 +78,8 @@ namespace ClonerMetro.WidgetInstallUninstallUpdate
                     // printer back, with currentPrinterInfo unchanged.
                     HandleExceptionHelper.ProcessException(e, "Error");
                 }
-                // This runs even after an exception, so the credentials may come from a downloader
-                // left over from an earlier call if this call failed before creating a new one.
+                // This runs even after an exception; the downloader is cleared at the start of each
+                // call, so the credentials only come from a downloader created by this call.
                 if (getObjFromRepo != null)
                 {
                     printer.cert_id = getObjFromRepo.Out_username;
