@@ -42,6 +42,10 @@ namespace BRIDAZA.Common
             {
                 return false;
             }
+            catch (UnauthorizedAccessException)
+            {
+                return false;
+            }
             return true;
         }
 
