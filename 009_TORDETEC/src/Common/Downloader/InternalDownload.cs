@@ -115,8 +115,9 @@ namespace TORDETEC.Common.Downloader
                     }
                     webClient = new PIWebClient();
                     {
-                        ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
-                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls;
+                        // The printer's own (self-signed) certificate is accepted, for this client's requests only.
+                        webClient.CertificateValidation = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
                         if (credentials != null)
                         {
@@ -149,7 +150,13 @@ namespace TORDETEC.Common.Downloader
                         downloadThread = new Thread(() =>
                         {
                             webClient.DownloadFileAsync(new System.Uri(url), Path.Combine(folderPath, fileName), MyMA);
-                            timer_check.Change(0, 1000);
+                            try
+                            {
+                                timer_check.Change(0, 1000);
+                            }
+                            catch (ObjectDisposedException)
+                            {
+                            }
                         });
 
                         downloadThread.SetApartmentState(ApartmentState.STA);

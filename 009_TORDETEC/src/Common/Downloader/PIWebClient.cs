@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Net;
+using System.Net.Security;
 using System.Resources;
 
 namespace TORDETEC.Common.Downloader
@@ -19,6 +20,11 @@ namespace TORDETEC.Common.Downloader
             this.SetTimeoutBaseOnTimeoutType();
         }
 
+        /// <summary>
+        /// Certificate check of this client's requests; null keeps the default check.
+        /// </summary>
+        public RemoteCertificateValidationCallback CertificateValidation { get; set; }
+
         private void SetTimeoutBaseOnTimeoutType()
         {
             int timeout = AppSetting.gAppSetting.accessBkupFileTimeout;
@@ -29,6 +35,11 @@ namespace TORDETEC.Common.Downloader
         protected override WebRequest GetWebRequest(Uri address)
         {
             WebRequest request = base.GetWebRequest(address);
+            HttpWebRequest httpRequest = request as HttpWebRequest;
+            if (httpRequest != null)
+            {
+                httpRequest.ServerCertificateValidationCallback = CertificateValidation;
+            }
                        
             return request;
         }
