@@ -94,6 +94,21 @@ namespace TORDETEC.Tests
             Assert.False(Directory.Exists(AppSetting.gAppLocalFolderIniTmpPath));
         }
 
+        [Fact]
+        public void OldLogFoldersAreClearedAndOtherFoldersEndingInLogKept()
+        {
+            string old = Path.Combine(AppSetting.gsAppDataFolder, "20000101" + Constant.LOG_SEPERATE + AppSetting.gsLogFolder);
+            string other = Path.Combine(AppSetting.gsAppDataFolder, "PrinterLog");
+            Directory.CreateDirectory(old);
+            Directory.CreateDirectory(other);
+
+            LogCtrl.ClearOldLog();
+
+            Assert.False(Directory.Exists(old));
+            Assert.True(Directory.Exists(other));
+            Directory.Delete(other);
+        }
+
         [Theory]
         [InlineData("1", Printer.Password)]
         [InlineData("0", "")]

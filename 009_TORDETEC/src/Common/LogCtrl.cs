@@ -92,8 +92,8 @@ namespace TORDETEC.Common
         public static bool CompareLogFile(string path)
         {
             // Decides age from the folder name alone. A name with no separator, or a date not in
-            // FORMAT_DATETIME, throws, and the catch turns that into true, so such folders are
-            // deleted.
+            // FORMAT_DATETIME, throws, and the catch turns that into false, so such folders are
+            // kept.
             try
             {
                     DateTime logTime;
@@ -133,7 +133,7 @@ namespace TORDETEC.Common
             }
             catch
             {
-                return true;
+                return false;
             }
         }
         #endregion
