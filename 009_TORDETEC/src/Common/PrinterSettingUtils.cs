@@ -141,7 +141,7 @@ namespace TORDETEC.Common
         public static bool SaveXMLFile()
         {
             // Writes plain XML to the temp path, then encodes it into the real file. The temp file
-            // is deleted only when both steps succeed.
+            // is deleted whether or not both steps succeed.
             try
             {
                 if (!Directory.Exists(m_path))
@@ -157,6 +157,7 @@ namespace TORDETEC.Common
             }
             catch (Exception)
             {
+                Utilities.DeleteFile(filePathTemp);
                 return false;
             }
 
