@@ -67,8 +67,7 @@ namespace TORDETEC.Model
                 this.Close();
             }
 
-            // Return sets OK for RetryCancel, not Retry as the left button does, so callers
-            // checking for Retry will not see it from the keyboard.
+            // Return maps to the positive choice of each type, as the left button does.
             if (e.Key == Key.Return)
             {
                 if (this.MessageType == MessageUtils.MessageType.OKCancel)
@@ -77,7 +76,7 @@ namespace TORDETEC.Model
                 }
                 else if (this.MessageType == MessageUtils.MessageType.RetryCancel)
                 {
-                    this.MessageResult = MessageUtils.MessageResult.OK;
+                    this.MessageResult = MessageUtils.MessageResult.Retry;
                 }
 
                 if (this.MessageType == MessageUtils.MessageType.YesNo)
