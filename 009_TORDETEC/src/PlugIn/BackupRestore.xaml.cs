@@ -490,6 +490,7 @@ namespace TORDETEC.PlugIn
             double width = (double)((System.Collections.Generic.List<object>)m_BackupRestore.m_Plugin.DPHBase.GetObjectsFromBase("Width"))[0];
 
             LogCtrl.WritelogInfo(string.Format("/BackupResore/EventBackup/printerName: {0}", printerName));
+            List<string> pendingDeletePaths = new List<string>();
             try
             {
                 List<MaximumDeviceBK> maximumDevice = new List<MaximumDeviceBK>();
@@ -534,8 +535,7 @@ namespace TORDETEC.PlugIn
                                 {
                                     if (!string.IsNullOrEmpty(pathDeleted))
                                     {
-                                        DirectoryInfo folderDeleted = new DirectoryInfo(pathDeleted);
-                                        m_BackupRestore.DeleteFolder(folderDeleted);
+                                        pendingDeletePaths.Add(pathDeleted);
                                     }
                                 }
                             }
@@ -568,6 +568,7 @@ namespace TORDETEC.PlugIn
                     return;
                 }
 
+                deleteOldestFolderFlg = false;
                 if (m_BackupRestore.BackupRestoreData.ListData.Count >= AppSetting.gAppSetting.bMaxNum_BackupPrinter)
                 {
                     MessageUtils.MessageResult result = MessageUtils.ShowMessage(mainWindow, width, MessageUtils.MessageType.YesNo, MessageID.MSG_PRINTER_LIST_MSG_CONFIRM_BACKUP);
@@ -582,6 +583,19 @@ namespace TORDETEC.PlugIn
                 if (!DisplayDialogInputPass(mainWindow, width))
                 {
                     return;
+                }
+
+                foreach (var pathDeleted in pendingDeletePaths)
+                {
+                    try
+                    {
+                        DirectoryInfo folderDeleted = new DirectoryInfo(pathDeleted);
+                        m_BackupRestore.DeleteFolder(folderDeleted);
+                    }
+                    catch (Exception exDelete)
+                    {
+                        LogCtrl.WritelogError(exDelete);
+                    }
                 }
 
                 // The folder is created before the worker starts. From here on, the catch block
