@@ -82,6 +82,32 @@ namespace PelreLin.Tests
             }
         }
 
+        /// <summary>
+        /// Runs Dispose(false) as the finalizer does.
+        /// </summary>
+        private class FinalizedQueue : ActionJobQueue
+        {
+            public FinalizedQueue(string model) : base(model) { }
+
+            public void RunFinalizer()
+            {
+                Dispose(false);
+            }
+        }
+
+        [Fact]
+        public void FinalizingAQueueOnAnotherThreadDoesNotThrow()
+        {
+            var queue = new FinalizedQueue(_model);
+            Exception error = null;
+            var thread = new System.Threading.Thread(() => error = Record.Exception(() => queue.RunFinalizer()));
+            thread.Start();
+            thread.Join();
+
+            // The finalizer thread never owns the queue mutex; a throw there ends the process.
+            Assert.Null(error);
+        }
+
         [Fact]
         public void QueueDropsAnUnreadableFileAndGivesTheNextJob()
         {

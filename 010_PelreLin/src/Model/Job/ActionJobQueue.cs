@@ -70,8 +70,11 @@ namespace PelreLin.Model.Job
         {
             if (!_disposed)
             {
-                _mutex.ReleaseMutex();
-                _mutex.Dispose();
+                if (disposing && _mutex != null)
+                {
+                    _mutex.ReleaseMutex();
+                    _mutex.Dispose();
+                }
                 
                 _disposed = true;
             }
