@@ -62,6 +62,7 @@ namespace PelreLin.Model.Native.Core
                 {
                     fs.CopyTo(encryptedData);
                 }
+                encryptedData.Position = 0;
                 return encryptedData;
             }
             catch (Exception e)
