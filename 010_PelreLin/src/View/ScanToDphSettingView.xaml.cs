@@ -88,15 +88,18 @@ namespace PelreLin.View
                 }
                 else
                 {
-                    // Without a MetroWindow owner there is no overlay, and here the result is
-                    // applied on the worker thread itself.
+                    // Without a MetroWindow owner there is no overlay, and the result is
+                    // applied back on the UI thread.
                     Action task = () =>
                     {
                         var result = vm.ShowBrowseFolder(owner, location);
-                        if (result && !location.IsSelected)
+                        TaskHelper.RunInUiThreadSync(() =>
                         {
-                            location.IsSelected = true;
-                        }
+                            if (result && !location.IsSelected)
+                            {
+                                location.IsSelected = true;
+                            }
+                        });
                     };
                     var th = new Thread(new ThreadStart(task));
                     th.Start();
