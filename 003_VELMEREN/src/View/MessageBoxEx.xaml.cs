@@ -79,7 +79,7 @@ namespace VELMEREN.View
                 }
                 else if (this.MessageType == MessageUtils.MessageType.RetryCancel)
                 {
-                    this.MessageResult = MessageUtils.MessageResult.OK;
+                    this.MessageResult = MessageUtils.MessageResult.Retry;
                 }
 
                 if (this.MessageType == MessageUtils.MessageType.YesNo)
