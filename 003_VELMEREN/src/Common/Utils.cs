@@ -61,6 +61,10 @@ namespace VELMEREN.Common
             {
                 return false;
             }
+            catch (UnauthorizedAccessException)
+            {
+                return false;
+            }
             return true;
         }
 

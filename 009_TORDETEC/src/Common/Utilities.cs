@@ -192,6 +192,10 @@ namespace TORDETEC.Common
             {
                 return false;
             }
+            catch (UnauthorizedAccessException)
+            {
+                return false;
+            }
 
             return true;
         }
