@@ -136,7 +136,7 @@ namespace TORDETEC.Common
                 XmlSerializer mySerializer = new XmlSerializer(typeof(T));
                 // ReadWrite sharing lets the file be read while another handle has it open for
                 // writing.
-                streamOpen = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+                streamOpen = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 T obj = (T)mySerializer.Deserialize(streamOpen);
                 streamOpen.Close();
 
