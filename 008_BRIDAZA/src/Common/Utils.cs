@@ -125,10 +125,8 @@ namespace BRIDAZA.Common
         public static string GetAllUserTempPath(string fileName)
         {
             var path = string.Empty;
-            path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments);
-            // Takes the parent of the shared documents folder and builds a path beneath it.
-            path = System.IO.Path.GetDirectoryName(path);
-            return System.IO.Path.Combine(path, "Application Data\\Temp\\" + fileName);
+            path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
+            return System.IO.Path.Combine(path, "Temp\\" + fileName);
         }
 
         public static string GetUserPath()
