@@ -3,6 +3,7 @@ namespace ClonerMetro.Common.Downloader
     using System;
     using System.ComponentModel;
     using System.Net;
+    using System.Net.Security;
 
     /// <summary>
     /// Represents for timeout type.
@@ -96,6 +97,11 @@ namespace ClonerMetro.Common.Downloader
             }
         }
 
+        /// <summary>
+        /// Certificate check of this client's requests; null keeps the default check.
+        /// </summary>
+        public RemoteCertificateValidationCallback CertificateValidation { get; set; }
+
         private void SetTimeoutBaseOnTimeoutType()
         {
             int timeout = AppSetting.gAppSetting.accessURLTimeout;
@@ -120,6 +126,11 @@ namespace ClonerMetro.Common.Downloader
         {
             WebRequest request = base.GetWebRequest(address);
             request.Timeout = defaulTimeOut;
+            HttpWebRequest httpRequest = request as HttpWebRequest;
+            if (httpRequest != null)
+            {
+                httpRequest.ServerCertificateValidationCallback = CertificateValidation;
+            }
             return request;
         }
     }

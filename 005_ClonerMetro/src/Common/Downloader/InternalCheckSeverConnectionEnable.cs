@@ -27,8 +27,12 @@ namespace ClonerMetro.Common.Downloader
                 {
                     GetHttpWebRequest getWebRequest = new GetHttpWebRequest(url, null, defaultUserAgent, defaultProxy);
                     getWebRequest.TimeoutType = timeoutType;
-                    ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
                     WebRequest req = getWebRequest.ResultHttpWebRequest;
+                    if (serverType == ServerType.Printer)
+                    {
+                        // The printer's own (self-signed) certificate is accepted; other servers are checked.
+                        ((HttpWebRequest)req).ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+                    }
                     using (WebResponse response = req.BetterGetResponse())
                     {
                         isEnable = (response != null);

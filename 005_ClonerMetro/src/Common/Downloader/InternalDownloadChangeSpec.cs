@@ -144,7 +144,11 @@ namespace ClonerMetro.Common.Downloader
                     }
                     webClient = new ClonerWebClient(timeoutType);
                     {
-                        ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+                        if (serverType == ServerType.Printer)
+                        {
+                            // The printer's own (self-signed) certificate is accepted; other servers are checked.
+                            webClient.CertificateValidation = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+                        }
                         webClient.Headers.Add("user-agent", defaultUserAgent);
                         webClient.Proxy = defaultProxy;
 
