@@ -190,7 +190,13 @@ namespace ClonerMetro.Common.Downloader
                             }
                             Trace.WriteLine("end DownloadFileAsync method");
                             Trace.WriteLine("start timer_check.Change");
-                            timer_check.Change(0, 3000);
+                            try
+                            {
+                                timer_check.Change(0, 3000);
+                            }
+                            catch (ObjectDisposedException)
+                            {
+                            }
                             Trace.WriteLine("end timer_check.Change");
                         });
                         downloadThread.Start();
