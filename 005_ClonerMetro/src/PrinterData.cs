@@ -1121,15 +1121,20 @@ namespace ClonerMetro
                 if (result1 == 0)
                     return false;
 
-                // Deleted only after encoding succeeds. If encoding fails, the plain copy is left
-                // behind.
-                if (File.Exists(gPrinterSettingFile))
-                    File.Delete(gPrinterSettingFile);
-
             }
             catch
             {
                 return false;
+            }
+            finally
+            {
+                // The plain copy is deleted whether or not encoding succeeds.
+                try
+                {
+                    if (File.Exists(gPrinterSettingFile))
+                        File.Delete(gPrinterSettingFile);
+                }
+                catch (Exception) { }
             }
 
             return true;
