@@ -112,7 +112,7 @@ namespace DLF0S001.Common
         /// month than now, or more than two days earlier in the same month. For example, a log from
         /// day 3 checked on day 6 gives 6 - 3 = 3 &gt; 2, so true; from day 4 it gives false. A
         /// name without the separator makes Substring throw, and an unparsable date makes
-        /// ParseExact throw; both return true, so such folders are deleted.
+        /// ParseExact throw; both return false, so such folders are kept.
         /// </summary>
         public static bool CompareLogFile(string path)
         {
@@ -149,7 +149,7 @@ namespace DLF0S001.Common
             }
             catch
             {
-                return true;
+                return false;
             }
 
         }

@@ -82,8 +82,8 @@ namespace VELMEREN.Common
             try
             {
                 var folder = Path.GetFileName(path);
-                // With no separator, IndexOf returns -1, Substring throws, and the catch treats
-                // the folder as deletable.
+                // With no separator, IndexOf returns -1, Substring throws, and the catch keeps
+                // the folder.
                 var indexChars = folder.IndexOf(Constant.LOG_SEPERATE, StringComparison.Ordinal);
                 var dateConvert = folder.Substring(0, indexChars);
                 var date = DateTime.ParseExact(dateConvert, Constant.FORMAT_DATETIME, CultureInfo.InvariantCulture, DateTimeStyles.None);
@@ -110,7 +110,7 @@ namespace VELMEREN.Common
             }
             catch
             {
-                return true;
+                return false;
             }
         }
 

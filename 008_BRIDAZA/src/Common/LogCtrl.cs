@@ -56,8 +56,8 @@ namespace BRIDAZA.Common
         }
 
         /// <summary>
-        /// True means delete. A name with no separator or an unparsable date throws and is treated
-        /// as old, so any matching folder with a foreign name is removed.
+        /// True means delete. A name with no separator or an unparsable date throws and is kept,
+        /// so a matching folder with a foreign name stays.
         /// </summary>
         public static bool CompareLogFile(string path)
         {
@@ -95,7 +95,7 @@ namespace BRIDAZA.Common
             }
             catch
             {
-                return true;
+                return false;
             }
         }
 
