@@ -84,10 +84,10 @@ namespace PelreLin.View
                 if (frameworkElement == null) continue;
                 var actualElement = itemsControl.ItemTemplate.FindName(elementName, frameworkElement);
                 if ((actualElement == null) || (element != actualElement)) continue;
-                var jouer = itemsControl.ItemTemplate.FindName(targetName, frameworkElement);
-                if ((jouer != null) && (jouer is T))
+                var target = itemsControl.ItemTemplate.FindName(targetName, frameworkElement);
+                if ((target != null) && (target is T))
                 {
-                    return jouer as T;
+                    return target as T;
                 }
             }
 

@@ -79,19 +79,19 @@ namespace PelreLin.Model.Io
             }
             var currentTimeAsString = DateTime.Now.ToString(FILENAME_DEFAULT_FORMAT);
 
-            var topInQueue = files.OrderBy(x => x.Name).Last();
-            var topInQueueAsString = Path.GetFileNameWithoutExtension(topInQueue.Name);
+            var newestInQueue = files.OrderBy(x => x.Name).Last();
+            var newestInQueueAsString = Path.GetFileNameWithoutExtension(newestInQueue.Name);
 
             string ret;
             // String comparison is used; a longer suffixed name can compare greater than a later
             // timestamp, so the suffix path keeps growing until time passes it.
-            if(currentTimeAsString.CompareTo(topInQueueAsString) > 0)
+            if(currentTimeAsString.CompareTo(newestInQueueAsString) > 0)
             {
                 ret = currentTimeAsString;
             }
             else
             {
-                ret = topInQueueAsString + "0";
+                ret = newestInQueueAsString + "0";
             }
             return ret;
         }

@@ -148,10 +148,10 @@ namespace PelreLin.Styles.Utils
         {
             if (!string.IsNullOrEmpty(str))
             {
-                TextBlock objSymbRate = new TextBlock();
-                objSymbRate.Text = str;
-                objSymbRate.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-                return objSymbRate.DesiredSize.Width;
+                TextBlock textBlock = new TextBlock();
+                textBlock.Text = str;
+                textBlock.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+                return textBlock.DesiredSize.Width;
             }
             return 0;
         }
