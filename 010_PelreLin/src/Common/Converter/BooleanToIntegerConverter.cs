@@ -14,13 +14,13 @@ namespace PelreLin.Common.Converter
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (value is bool && (bool)value == true) ? (int)1 : (int)0;
+            return (value is bool && (bool)value == true) ? 1 : 0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Only the int 1 maps back to true; every other value, including 2, gives false.
-            return (value is int && (int)value == (int)1) ? true : false;
+            return (value is int && (int)value == 1) ? true : false;
         }
     }
 }

@@ -120,7 +120,7 @@ namespace PelreLin.Common.Log
 
         private static void WriteLog(string symbol, string str, params string[] strOption)
         {
-            // Header is 24 characters long, e.g. "2024/01/05/ 09:03:007:123"; the continuation
+            // Header is 24 characters long, e.g. "2024/01/05/ 09:03:07:123"; the continuation
             // indent depends on that length.
             string header = DateTime.Now.ToString("yyyy/MM/dd/ HH:mm:sss:fff");
             // The symbol is right-aligned to width 5, so "Info" becomes " Info" and "Error" stays

@@ -140,13 +140,11 @@ namespace PelreLin.Model.ImageAction.Actions
             // パラメータ出力
             OutputParameters(job, param);
             // アクション実行
-            bool retval = (bool)TaskHelper.RunInUiThreadSync(new Func<bool>(() => {
+            return (bool)TaskHelper.RunInUiThreadSync(new Func<bool>(() => {
                 // The scan action runs synchronously on the UI thread, so this call blocks until
                 // the action returns, and its boolean result is passed back unchanged.
                 return _action.Execute(param, token);
             }));
-
-            return retval;
         }
 
         /// <summary>

@@ -29,8 +29,7 @@ namespace PelreLin.Model.SybevanCommon.Loader {
 
       // The value is cast to string; a missing value makes Path.Combine throw, which the
       // constructor does not catch.
-      string path = Path.Combine(installFolder, DLDPHSBM_FILENAME);
-      return path;
+      return Path.Combine(installFolder, DLDPHSBM_FILENAME);
     }
   }
 }

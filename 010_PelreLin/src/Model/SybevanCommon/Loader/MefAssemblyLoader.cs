@@ -47,8 +47,7 @@ namespace PelreLin.Model.SybevanCommon.Loader
                 var container = new CompositionContainer(catalog);
                 // Throws unless exactly one export of T exists; that case and any composition
                 // error are logged and give null.
-                var instance = container.GetExportedValue<T>();
-                return instance;
+                return container.GetExportedValue<T>();
             }
             catch (Exception ex)
             {
