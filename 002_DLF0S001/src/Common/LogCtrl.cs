@@ -125,15 +125,15 @@ namespace DLF0S001.Common
                 DateTime convertedDate = DateTime.ParseExact(dateTimetemp, Constant.FORMAT_DATETIME,
                     CultureInfo.InvariantCulture,
                     DateTimeStyles.None);
-                var dateLog = convertedDate.Year;
+                var yearLog = convertedDate.Year;
                 var monthLog = convertedDate.Month;
-                var hourLog = convertedDate.Day;
+                var dayLog = convertedDate.Day;
 
-                var dateNow = DateTime.Now.Year;
+                var yearNow = DateTime.Now.Year;
                 var monthNow = DateTime.Now.Month;
-                var hourNow = DateTime.Now.Day;
+                var dayNow = DateTime.Now.Day;
 
-                if (dateLog < dateNow)
+                if (yearLog < yearNow)
                 {
                     return true;
                 }
@@ -144,7 +144,7 @@ namespace DLF0S001.Common
                 }
 
                 // Reached only when neither the year nor the month is earlier.
-                var numberDate = hourNow - hourLog;
+                var numberDate = dayNow - dayLog;
                 return numberDate > 2;
             }
             catch
@@ -230,8 +230,7 @@ namespace DLF0S001.Common
             message[2] = contentExc;
             var logLine = stackTrace.GetFrame(stackTrace.FrameCount > 0 ? stackTrace.FrameCount - 1 : 0).GetFileLineNumber().ToString();
             message[3] = logLine;
-            var messageReturn = string.Format(Constant.LOG_FORMAT_MESSAGE, message);
-            return messageReturn;
+            return string.Format(Constant.LOG_FORMAT_MESSAGE, message);
         }
 
         /// <summary>

@@ -147,14 +147,14 @@ namespace DLF0S001.Common
                                    tmpPath = tmpPath.Replace("HKEY_LOCAL_MACHINE\\", string.Empty);
                                 }
 
-                                var workVersionkey = tmpPath.LastIndexOf("version", System.StringComparison.Ordinal);
+                                var versionIndex = tmpPath.LastIndexOf("version", System.StringComparison.Ordinal);
 
                                 // Worked example: "HKEY_LOCAL_MACHINE\SOFTWARE\Foo\version" loses
                                 // its hive prefix to become "SOFTWARE\Foo\version". LastIndexOf
                                 // finds "version", and Remove(index - 1) also cuts the backslash
                                 // before it, leaving "SOFTWARE\Foo". The match is ordinal and
                                 // case-sensitive.
-                                tmpPath = tmpPath.Remove(workVersionkey - 1);
+                                tmpPath = tmpPath.Remove(versionIndex - 1);
                                 // The value is then read by the fixed name "version" from that
                                 // parent key. This gives "version" a double role: the last path
                                 // segment and the value name to read.

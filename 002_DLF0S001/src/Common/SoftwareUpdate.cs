@@ -90,10 +90,10 @@ namespace DLF0S001.Common
                 //Compare current version and server version
                 var currentVersion = new Version(swInfo.Body.sw_info.version.current_version);
                 var newVersion = new Version(body.file.version[0].value);
-                var isNewVersion = currentVersion.CompareTo(newVersion);
+                var versionCompare = currentVersion.CompareTo(newVersion);
 
                 swInfo.Body.sw_info.version.server_version = body.file.version[0].value;
-                if (isNewVersion >= 0) // Current version is the latest version
+                if (versionCompare >= 0) // Current version is the latest version
                 {
                     swInfo.Body.sw_info.version.server_version = string.Empty;
                     return SetErrorCode(ref outResultCode, 0);
@@ -325,7 +325,7 @@ namespace DLF0S001.Common
                 //Check access rights of the file
                 if (!Utility.CheckAccessControlType(inRetrievedFileName))
                 {
-                    return SetErrorCode(ref outResultCode, -11);
+                    return SetErrorCode(ref outResultCode, (int)SWResultCode.FileNotAccess);
                 }
 
                 //Extract file

@@ -118,9 +118,7 @@ namespace DLF0S001.Common
         /// <returns>Get AllUser path</returns>
         public static string GetAllUserPath(string fileName)
         {
-            var path = string.Empty;
-
-            path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            var path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
             return Path.Combine(path, fileName);
         }
@@ -131,11 +129,7 @@ namespace DLF0S001.Common
         /// <returns>Get user path</returns>
         public static string GetUserPath()
         {
-            var path = string.Empty;
-
-            path = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-
-            return path;
+            return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         }
 
         /// <summary>
@@ -477,8 +471,8 @@ namespace DLF0S001.Common
             string dllName = string.Empty;
             try
             {
-                string nameDll = Assembly.GetExecutingAssembly().Location;
-                dllName = Path.GetFileNameWithoutExtension(nameDll);
+                string dllPath = Assembly.GetExecutingAssembly().Location;
+                dllName = Path.GetFileNameWithoutExtension(dllPath);
             }
             catch (Exception ex)
             {
