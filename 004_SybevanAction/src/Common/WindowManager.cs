@@ -153,7 +153,7 @@ namespace SybevanAction.Common
 
 
         /// <summary>
-        /// The only place windows leave the stack. The owner's overlay is hidden when a child
+        /// Removes the closed window from the stack. The owner's overlay is hidden when a child
         /// closes.
         /// </summary>
         private void pWindow_Closed(object sender, EventArgs e)
@@ -173,8 +173,8 @@ namespace SybevanAction.Common
         }
 
         /// <summary>
-        /// The loop ends only because closing a window raises Closed, which removes it from the
-        /// stack.
+        /// Closing a window raises Closed, which removes it from the stack; the loop also removes
+        /// it itself, so it ends even when Closed does not fire.
         /// </summary>
         public void DeleteAllWindow()
         {
@@ -186,7 +186,7 @@ namespace SybevanAction.Common
                     CloseWindow(window);
                     lock (_lock)
                     {
-                        // Closed may not fire if closing threw or the window was no longer open
+                        // Closed may not fire if closing threw or the window was no longer open.
                         _windowStack.Remove(window);
                     }
                 }
