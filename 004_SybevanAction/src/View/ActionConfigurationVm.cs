@@ -42,7 +42,7 @@ namespace SybevanAction.View
             // Cancel.
             this.DialogResult = ActionConfigurationDialogResult.Cancel;
 
-            ((INotifyPropertyChanged)this.Action).PropertyChanged += OnPropertyChanged;
+            this.Action.PropertyChanged += OnPropertyChanged;
             // Changes to this object's own properties also trigger a save.
             // AutoSaveOnParameterChanged starts false, so ApplyUserSetting can fill in values
             // before it is enabled without writing anything.

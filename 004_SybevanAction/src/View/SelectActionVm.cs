@@ -51,7 +51,7 @@ namespace SybevanAction.View
             ActionListVm.PropertyChanged += OnPropertyChanged;
             // Subscribes only to the actions present now. Actions added to ImageActionList later
             // do not trigger saves.
-            ActionListVm.ImageActionList.ToList().ForEach(x => ((INotifyPropertyChanged)x).PropertyChanged += OnPropertyChanged);
+            ActionListVm.ImageActionList.ToList().ForEach(x => x.PropertyChanged += OnPropertyChanged);
             PropertyChanged += OnPropertyChanged;
         }
 

@@ -55,7 +55,7 @@ namespace SybevanAction.Model.State.Concrete
                 var window = WindowManager.Current.GetNewWindow(null);
                 // The action runs on the window just created, after all earlier windows were
                 // removed.
-                _action.Execute((Window)window, ProcessContext.Current.Job, ProcessContext.Current.Cts.Token);
+                _action.Execute(window, ProcessContext.Current.Job, ProcessContext.Current.Cts.Token);
             }
             catch (OperationCanceledException)
             {
