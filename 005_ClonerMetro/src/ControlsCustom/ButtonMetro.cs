@@ -7,7 +7,7 @@ using System.ComponentModel;
 namespace ClonerMetro.ControlsCustom
 {
     /// <summary>
-    /// Flat button that paints its own face: background from ForeColor, text from BackColor unless
+    /// Flat button that paints its own face: background from BackColor, text from ForeColor unless
     /// disabled, with fixed colours per TypeButton when disabled.
     /// </summary>
     [DefaultEvent("Click")]
@@ -47,28 +47,24 @@ namespace ClonerMetro.ControlsCustom
             Color ForeColorNew, BackColorNew;
             if (!this.Enabled && typeButton == TypeButtonEnum.Normal)
             {
-                BackColorNew = System.Drawing.Color.FromArgb(255, 255, 255);
-                ForeColorNew = System.Drawing.Color.FromArgb(238, 238, 238);
+                ForeColorNew = System.Drawing.Color.FromArgb(255, 255, 255);
+                BackColorNew = System.Drawing.Color.FromArgb(238, 238, 238);
             }
             else if (!this.Enabled && typeButton == TypeButtonEnum.ListBox)
             {
-                BackColorNew = System.Drawing.Color.FromArgb(204, 204, 204);
-                ForeColorNew = System.Drawing.Color.FromArgb(255, 255, 255);
+                ForeColorNew = System.Drawing.Color.FromArgb(204, 204, 204);
+                BackColorNew = System.Drawing.Color.FromArgb(255, 255, 255);
             }
             else
             {
-                // Colours are swapped on purpose: ForeColor fills the face and BackColor is the
-                // text colour, so set them the other way round from a standard button.
-                BackColorNew = this.ForeColor;
-                ForeColorNew = this.BackColor;
+                ForeColorNew = this.ForeColor;
+                BackColorNew = this.BackColor;
             }
-            // The variable names are swapped too: ForeColorNew is the fill and BackColorNew the
-            // text colour passed to DrawText.
-            e.Graphics.Clear(ForeColorNew);
+            e.Graphics.Clear(BackColorNew);
             // Width and Height subtract only the right and bottom padding, so the rectangle is
             // offset by the left and top padding without being shrunk by them.
             Rectangle clipRect = new Rectangle(this.Padding.Left, this.Padding.Top, this.Width - this.Padding.Right, this.Height - this.Padding.Bottom);
-            TextRenderer.DrawText(e.Graphics, Text, Font, clipRect, BackColorNew, ForeColorNew, GetTextFormatFlags(this.TextAlign));
+            TextRenderer.DrawText(e.Graphics, Text, Font, clipRect, ForeColorNew, BackColorNew, GetTextFormatFlags(this.TextAlign));
         }
 
         protected override void OnEnabledChanged(EventArgs e)
