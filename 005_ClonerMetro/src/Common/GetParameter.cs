@@ -58,8 +58,8 @@ namespace ClonerMetro.Common
         #region Methods
         public static Boolean ParseParams(String[] args)
         {
-            string ipScheme = string.Empty;
-            string urlPath = string.Empty;
+            string ipv4 = string.Empty;
+            string ipv6 = string.Empty;
 
             Trace.WriteLine(MethodBase.GetCurrentMethod().Name + ": Start ParseParams _ number param: " + args.Length);
 
@@ -94,7 +94,7 @@ namespace ClonerMetro.Common
                         // The address must be a valid printer address, or parsing stops with
                         // false.
                         Address = args[nParams + 1].Trim();
-                        if (Utilities.IsValidPrinterAddress(Address, out ipScheme, out urlPath) == true)
+                        if (Utilities.IsValidPrinterAddress(Address, out ipv4, out ipv6) == true)
                             continue;
                         else
                         {

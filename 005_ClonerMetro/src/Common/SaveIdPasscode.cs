@@ -32,8 +32,8 @@ namespace ClonerMetro.Common
         public static void SaveInfoIdPasscode(String url, String id, String passCode, Boolean isSavePasscode)
         {
             // This call also refreshes index, so it must run before index is read below.
-            bool isUrlNull = IsUrlPrinter(url);
-            if (!isUrlNull)
+            bool isKnownPrinter = IsUrlPrinter(url);
+            if (!isKnownPrinter)
             {
                 return;
             }
@@ -62,8 +62,8 @@ namespace ClonerMetro.Common
 
         public static void SavePortNumber(String url, String portNumber, Boolean isSavePort)
         {
-            bool isUrlNull = IsUrlPrinter(new UriBuilder(url) { Port = -1 }.Uri.ToString());
-            if (!isUrlNull)
+            bool isKnownPrinter = IsUrlPrinter(new UriBuilder(url) { Port = -1 }.Uri.ToString());
+            if (!isKnownPrinter)
             {
                 return;
             }

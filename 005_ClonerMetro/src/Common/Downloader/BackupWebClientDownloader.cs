@@ -81,8 +81,7 @@ namespace ClonerMetro.Common.Downloader
             {
                 InternalDownload download = new InternalDownload(folderPath, fileName);
                 download.TimeoutType = timeoutType;
-                BaseDownloadChain downloads= download;   
-                handlerChain.Add(downloads);
+                handlerChain.Add(download);
             }
         }
 

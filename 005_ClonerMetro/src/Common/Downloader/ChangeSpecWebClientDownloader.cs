@@ -88,17 +88,15 @@ namespace ClonerMetro.Common.Downloader
                 InternalCheckFileNeedToBeDownloadChangeSpec fileNeedDownload = new InternalCheckFileNeedToBeDownloadChangeSpec(folderPath, fileName);
                 fileNeedDownload.TimeoutType = timeoutType;
                 fileNeedDownload.ServerType = serverType;
-                BaseDownloadChain fileNeeddd = fileNeedDownload;
 
                 InternalDownloadChangeSpec download = new InternalDownloadChangeSpec(folderPath, fileName);
                 download.TimeoutType = timeoutType;
                 download.ServerType = serverType;
-                BaseDownloadChain downloads = download;
 
                 // Only two steps run, a freshness check and then the download; there is no server
                 // connection step.
-                handlerChain.Add(fileNeeddd);
-                handlerChain.Add(downloads);
+                handlerChain.Add(fileNeedDownload);
+                handlerChain.Add(download);
 
             }
         }

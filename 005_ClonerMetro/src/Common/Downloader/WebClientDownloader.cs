@@ -89,22 +89,19 @@ namespace ClonerMetro.Common.Downloader
             if (handlerChain.Count <= 0)
             {
 
-                InternalCheckSeverConnectionEnable checkencSever = new InternalCheckSeverConnectionEnable();
-                 checkencSever.ServerType = serverType;
-                 checkencSever.TimeoutType = timeoutType;
-                BaseDownloadChain checkseverc = checkencSever;
+                InternalCheckSeverConnectionEnable checkServerConnection = new InternalCheckSeverConnectionEnable();
+                 checkServerConnection.ServerType = serverType;
+                 checkServerConnection.TimeoutType = timeoutType;
 
                 InternalCheckFileNeedToBeDownload fileNeedDownload = new InternalCheckFileNeedToBeDownload(folderPath, fileName);
                 fileNeedDownload.TimeoutType = timeoutType;
-                BaseDownloadChain fileNeeddd = fileNeedDownload;
 
                 InternalDownload download = new InternalDownload(folderPath, fileName);
                 download.TimeoutType = timeoutType;
-                BaseDownloadChain downloads = download;
 
-                handlerChain.Add(checkseverc);
-                handlerChain.Add(fileNeeddd);
-                handlerChain.Add(downloads);
+                handlerChain.Add(checkServerConnection);
+                handlerChain.Add(fileNeedDownload);
+                handlerChain.Add(download);
                 
             }
         }
