@@ -245,23 +245,23 @@ namespace ClonerMetro
         {
             // Items come from a comma-separated setting, trimmed, with empty entries skipped. For
             // example, " MD5, ,SHA" gives MD5 at index 0 and SHA at index 1.
-            string[] characters = AppSetting.AuthenticationPasswordAlgorithmData.Split(',');
-            for (int i = 0; i < characters.Length; i++)
+            string[] algorithms = AppSetting.AuthenticationPasswordAlgorithmData.Split(',');
+            for (int i = 0; i < algorithms.Length; i++)
             {
-                if (!string.IsNullOrEmpty(characters[i].Trim()))
+                if (!string.IsNullOrEmpty(algorithms[i].Trim()))
                 {
-                    this.cbAuthenAgr.Items.Add(characters[i].Trim());
+                    this.cbAuthenAgr.Items.Add(algorithms[i].Trim());
                 }
             }
         }
         void SetComboPrivacyData()
         {
-            string[] characters = AppSetting.PrivacyPasswordAlgorithmData.Split(',');
-            for (int i = 0; i < characters.Length; i++)
+            string[] algorithms = AppSetting.PrivacyPasswordAlgorithmData.Split(',');
+            for (int i = 0; i < algorithms.Length; i++)
             {
-                if (!string.IsNullOrEmpty(characters[i].Trim()))
+                if (!string.IsNullOrEmpty(algorithms[i].Trim()))
                 {
-                    this.cbPrivacyAgr.Items.Add(characters[i].Trim());
+                    this.cbPrivacyAgr.Items.Add(algorithms[i].Trim());
                 }
             }
         }

@@ -641,16 +641,16 @@ namespace ClonerMetro
                                                  ref string exitPrivacyPass, ref string exitAuthenticationPass,
                                                  ref string exitAuthenticationAlgorithm, ref string exitPrivacyAlgorithm)
         {
-            string modelname = GetParameter.PrinterName;
+            string printerName = GetParameter.PrinterName;
             int k = 0;
             bool result = false;
 
             do
             {
-                string tempModelName = IniSetting.GetSetting(k.ToString() + "_Printer", "printerName", gPrinterSettingFile);
+                string tempPrinterName = IniSetting.GetSetting(k.ToString() + "_Printer", "printerName", gPrinterSettingFile);
                 // Only the credentials for the stored SNMPCommunity version are read. The other
                 // ref values keep what the caller passed in.
-                if (tempModelName == modelname)
+                if (tempPrinterName == printerName)
                 {
                     SNMPCommunity = IniSetting.GetSetting(k.ToString() + "_Printer", "SNMPCommunity", gPrinterSettingFile);
                     if (SNMPCommunity == "v2")
@@ -784,17 +784,17 @@ namespace ClonerMetro
                 si.ipv4Address = gPrinterSetting.ipv4Address;
                 si.ipv6Address = gPrinterSetting.ipv6Address;
                 int index = 0;
-                int modelnameCount = 0;
+                int printerNameCount = 0;
                 bool check = true;
                 // Looks for the stored section with the same printerName. Fields from the search
                 // are kept, and stored fields fill in the rest.
                 do
                 {
-                    string tempModelName = IniSetting.GetSetting(index.ToString() + "_Printer", "printerName", gPrinterSettingFile);
-                    if (!string.IsNullOrEmpty(tempModelName))
+                    string tempPrinterName = IniSetting.GetSetting(index.ToString() + "_Printer", "printerName", gPrinterSettingFile);
+                    if (!string.IsNullOrEmpty(tempPrinterName))
                     {
-                        modelnameCount++;
-                        if (tempModelName == gPrinterSetting.printerName)
+                        printerNameCount++;
+                        if (tempPrinterName == gPrinterSetting.printerName)
                         {
                             si.macAddress = IniSetting.GetSetting(index.ToString() + "_Printer", "macAddress", gPrinterSettingFile);
                             si.sysOID = IniSetting.GetSetting(index.ToString() + "_Printer", "sysOID", gPrinterSettingFile);
@@ -922,7 +922,7 @@ namespace ClonerMetro
 
                 // Appends the searched printer only when no stored name matched and at least one
                 // named entry exists.
-                if (check && (modelnameCount > 0))
+                if (check && (printerNameCount > 0))
                 {
                     gPrinterList.Add(gPrinterSetting);
                     check = true;

@@ -24,10 +24,7 @@ namespace ClonerMetro
         public const int MODE_NORMAL = 0;
         public const int MODE_OVERVIEW = 1;
 
-        /// <summary>
-        /// Receives the widget ID, not a numeric index, despite the parameter name.
-        /// </summary>
-        public delegate void ShowOverviewEventHandler(string index);
+        public delegate void ShowOverviewEventHandler(string id);
         public event ShowOverviewEventHandler ShowOverviewEvent;
 
         public Common.CommandFile.DISPLAY_MODE displayMode;
@@ -145,15 +142,15 @@ namespace ClonerMetro
                 }
 
                 var tmp = lb_AppName.Font;
-                lb_AppName.Font = new Font(tmp.FontFamily, tmp.SizeInPoints * fScale, tmp.Style, GraphicsUnit.Point, ((Byte)(tmp.GdiCharSet)), tmp.GdiVerticalFont);
+                lb_AppName.Font = new Font(tmp.FontFamily, tmp.SizeInPoints * fScale, tmp.Style, GraphicsUnit.Point, tmp.GdiCharSet, tmp.GdiVerticalFont);
                 tmp = lb_LongDescr.Font;
-                lb_LongDescr.Font = new Font(tmp.FontFamily, tmp.SizeInPoints * fScale, tmp.Style, GraphicsUnit.Point, ((Byte)(tmp.GdiCharSet)), tmp.GdiVerticalFont);
+                lb_LongDescr.Font = new Font(tmp.FontFamily, tmp.SizeInPoints * fScale, tmp.Style, GraphicsUnit.Point, tmp.GdiCharSet, tmp.GdiVerticalFont);
                 // The description is kept inside the control's bounds after scaling so
                 // AutoEllipsis can trim it.
                 lb_LongDescr.MaximumSize = new Size(this.ClientRectangle.Right - lb_LongDescr.Left,
                                                     this.ClientRectangle.Bottom - lb_LongDescr.Top);
                 tmp = lb_AppNameOnPic.Font;
-                lb_AppNameOnPic.Font = new Font(tmp.FontFamily, tmp.SizeInPoints * fScale, tmp.Style, GraphicsUnit.Point, ((Byte)(tmp.GdiCharSet)), tmp.GdiVerticalFont);
+                lb_AppNameOnPic.Font = new Font(tmp.FontFamily, tmp.SizeInPoints * fScale, tmp.Style, GraphicsUnit.Point, tmp.GdiCharSet, tmp.GdiVerticalFont);
             }
             else
             {

@@ -27,7 +27,7 @@ namespace ClonerMetro.PrinterListControl
         /// layout.
         /// </summary>
         public CommandFile.WIDGET_MODE widgetMode = CommandFile.WIDGET_MODE.WIDGET_SERVER;
-        public delegate void ShowOverviewEventHandler(string index);
+        public delegate void ShowOverviewEventHandler(string id);
         public event ShowOverviewEventHandler ShowOverviewEvent;
         public delegate void BtnApply_ChangeStatusEventHandler(bool statusChecked);
         public event BtnApply_ChangeStatusEventHandler ApplyChangeStatusEvent;
