@@ -81,7 +81,7 @@ namespace ClonerMetro
                     {
                         byte[] data = new byte[st.Length];
                         // A single Read call is assumed to fill the whole buffer.
-                        st.Read(data, 0, (int)data.Length);
+                        st.Read(data, 0, data.Length);
                         fs.Write(data, 0, data.Length);
                     }
                 }

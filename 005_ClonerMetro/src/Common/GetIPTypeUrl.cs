@@ -6,7 +6,7 @@ namespace ClonerMetro.Common
     public static class GetIPTypeUrl
     {
         /// <summary>
-        /// IPv4 and names that are not IP addresses return unchanged; text that is no IP address
+        /// An IPv4 address returns unchanged; text that is not an IP address (a host name too)
         /// gives an empty string.
         /// </summary>
         public static string GetIpTypeUrl(string ip, bool isTypeUrl= true)

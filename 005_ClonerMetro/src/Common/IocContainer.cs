@@ -51,8 +51,6 @@ namespace ClonerMetro.Common
 			    instance = constructorInfo.Invoke(ResolveParameters(constructorParameterInfos).ToArray());						
 			}
 			
-			object result;
-			
 			// We will get the initialize method, which is the method "" in C#
 			var initializeMethod = resolvedType.GetMethod(string.Empty);
 						
@@ -64,9 +62,7 @@ namespace ClonerMetro.Common
 			{
 				initializeMethod.Invoke(instance, ResolveParameters(initializeMethodParameterInfos).ToArray());
 			}
-			result = instance;
-			
-			return result;
+			return instance;
 		}
 
 		private Type LookUpDependency(Type type)

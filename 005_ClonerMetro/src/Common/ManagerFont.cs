@@ -41,7 +41,7 @@ namespace ClonerMetro.Common
         {
             // Throws IndexOutOfRangeException when family is outside the loaded families,
             // including when no fonts were embedded.
-            control.Font = new Font((FontFamily)FontFamilies[family], control.Font.Size, control.Font.Style);
+            control.Font = new Font(FontFamilies[family], control.Font.Size, control.Font.Style);
         }
 
         public static void ApplyFont(String family, Control control)
@@ -53,7 +53,7 @@ namespace ClonerMetro.Common
                 if (item.Name.ToLower().Equals(family.ToLower()))
                 {
                     control.Font = new Font(
-                        (FontFamily)item, 
+                        item, 
                         control.Font.Size, 
                         control.Font.Style, 
                         GraphicsUnit.Point);

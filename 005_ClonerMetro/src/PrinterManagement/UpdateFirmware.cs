@@ -18,7 +18,7 @@ namespace ClonerMetro.PrinterManagement
         /// <param name="dirPath">The dir path.</param>
         /// <param name="extension">The extension.</param>
         /// <returns>
-        /// the full file path in folder.
+        /// the file name (not its full path) in folder.
         /// if can nnot get the file, this is a empty.
         /// </returns>
         private static string GetFile(string dirPath, string extension)

@@ -42,7 +42,7 @@ namespace ClonerMetro.Common.CommandFile
             wopsPart = new INSTALL_UNINSTALL_UPDATE_WOPS_PART(commandContent);
             // The size is that of the WOPS bytes after padding to a multiple of 4, not the size of
             // commandContent alone.
-            binaryHeader = new BINARY_HEADER((int)wopsPart.ByteArray.Count(), wopsPart.CheckSumWops);
+            binaryHeader = new BINARY_HEADER(wopsPart.ByteArray.Count(), wopsPart.CheckSumWops);
             uelEnd = new UEL(string.Empty);
         }
 
