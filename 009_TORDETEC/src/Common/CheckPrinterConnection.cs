@@ -18,19 +18,19 @@ namespace TORDETEC.Common
 
             try
             {
-                StringBuilder szOut_Model = new StringBuilder(3100);
-                StringBuilder szOut_InstalledMemory = new StringBuilder(3100);
-                StringBuilder szOut_FwVersion = new StringBuilder(3100);
-                StringBuilder szOut_Location = new StringBuilder(3100);
-                StringBuilder szOut_Contact = new StringBuilder(3100);
-                StringBuilder szOut_HexSerialNumber = new StringBuilder(3100);
-                StringBuilder szOut_MacAddress = new StringBuilder(3100);
+                StringBuilder szOut_macAddress = new StringBuilder(3100);
+                StringBuilder szOut_sysOID = new StringBuilder(3100);
+                StringBuilder szOut_sysDescr = new StringBuilder(3100);
+                StringBuilder szOut_sysName = new StringBuilder(3100);
+                StringBuilder szOut_sysLocation = new StringBuilder(3100);
+                StringBuilder szOut_hrDeviceDescr = new StringBuilder(3100);
+                StringBuilder szOut_sysUpTime = new StringBuilder(3100);
                 StringBuilder szOut_SSL = new StringBuilder(3100);
                 StringBuilder szOut_MD5 = new StringBuilder(3100);
 
                 int nRes = NativeMethods.Printer_GetInfo_From_Address(szIn_Address, AppSetting.gAppSetting.mibCommunity,
-                    szOut_Model, szOut_InstalledMemory, szOut_FwVersion, szOut_Location, szOut_Contact,
-                    szOut_HexSerialNumber, szOut_MacAddress);
+                    szOut_macAddress, szOut_sysOID, szOut_sysDescr, szOut_sysName, szOut_sysLocation,
+                    szOut_hrDeviceDescr, szOut_sysUpTime);
 
                 if (nRes == 0)
                 {
@@ -39,12 +39,12 @@ namespace TORDETEC.Common
                 }
 
                 //Cache printer info
-                Utilities.sysNamePrinter = szOut_Location.ToString().Trim();
+                Utilities.sysNamePrinter = szOut_sysName.ToString().Trim();
 
-                long nPageCount;
+                long nSysUpTime;
 
-                long.TryParse(szOut_MacAddress.ToString().Trim(), out nPageCount);
-                if (nPageCount > 0)
+                long.TryParse(szOut_sysUpTime.ToString().Trim(), out nSysUpTime);
+                if (nSysUpTime > 0)
                 {
                     bIs_Connect = true;
                 }
