@@ -38,7 +38,7 @@ namespace VELMEREN.View
         private PrinterInfo printer;
         private PrinterInfo printerBeforeSend;
         private BlowFish blowFish = new BlowFish(Constant.KeyBlowFish);
-        private bool isNeedAuto;
+        private bool skipAutoFill;
 
         public event FinishSendCommand EventFinishSendCommand;
 
@@ -765,7 +765,7 @@ namespace VELMEREN.View
                 {
                     return;
                 }
-                isNeedAuto = true;
+                skipAutoFill = true;
                 this.emailSetting.VisibleGridInfo = Visibility.Collapsed;
                 this.emailSetting.VisibleGridEdit = Visibility.Visible;
                 this.emailSetting.IsVisibleGrid_EMAIL = Visibility.Visible;
@@ -1728,11 +1728,11 @@ namespace VELMEREN.View
             this.emailSetting.UserName = this.tbx_username.Text;
             this.tbx_Reply_address.Text = this.tbx_username.Text;
 
-            if (!isNeedAuto)
+            if (!skipAutoFill)
             {
                 AutoFill(this.emailSetting.UserName.Trim().ToLower());    
             }
-            isNeedAuto = false;
+            skipAutoFill = false;
             this.emailSetting.IsEnablebtnSend = CheckShowbtnSend();
             this.emailSetting.UserNameError = Constant.BorderNormal;
         }
