@@ -155,8 +155,9 @@ namespace BRIDAZA.Common
         }
 
         /// <summary>
-        /// Reports the deepest stack frame, the method that threw. Line number is 0 when no debug
-        /// symbols are present. Newlines are stripped so each entry stays on one line.
+        /// Reports the last frame of the exception's trace, the outermost method on it, not the
+        /// throw site. Line number is 0 when no debug symbols are present. Newlines are stripped
+        /// so each entry stays on one line.
         /// </summary>
         public static string GetMessageException(Exception ex)
         {
