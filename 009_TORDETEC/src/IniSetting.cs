@@ -20,8 +20,8 @@ namespace TORDETEC
             // Get string
             try
             {
-                StringBuilder s = new StringBuilder(513);
-                int i = NativeMethods.GetPrivateProfileString(section, key, "", s, 512, file);
+                StringBuilder s = new StringBuilder(AppSetting._MAX_SETTING_SIZE + 1);
+                int i = NativeMethods.GetPrivateProfileString(section, key, "", s, AppSetting._MAX_SETTING_SIZE, file);
                 if (i > 0)
                     return s.ToString();
                 else

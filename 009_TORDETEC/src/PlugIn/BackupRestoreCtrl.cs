@@ -138,7 +138,7 @@ namespace TORDETEC.PlugIn
         public bool CheckFreeDisk()
         {
             // Requires 524288000 bytes (500 MiB) free in the app data folder.
-            return Utilities.CheckFreeDisk(m_LocalData, 524288000L);
+            return Utilities.CheckFreeDisk(m_LocalData, AppSetting.requireSpace);
         }
 
         private string CreateRequestDeviceUniqueID()
