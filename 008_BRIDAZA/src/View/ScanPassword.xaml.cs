@@ -171,8 +171,8 @@ namespace BRIDAZA.View
             string result = string.Empty;
             try
             {
-                byte[] test = GetBytes(strInput);
-                byte[] encodeByte = blowFish.Encrypt_ECB(test);
+                byte[] dataBuff = GetBytes(strInput);
+                byte[] encodeByte = blowFish.Encrypt_ECB(dataBuff);
 
                 StringBuilder s = new StringBuilder(encodeByte.Length * 2);
                 foreach (byte b in encodeByte)

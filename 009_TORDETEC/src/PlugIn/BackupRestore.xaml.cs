@@ -639,25 +639,25 @@ namespace TORDETEC.PlugIn
             bool isContinue = true;
             try
             {
-                PrinterInfo deletePrinterInfo = m_BackupRestore.CurrentPrinterInfo;
+                PrinterInfo currentPrinterInfo = m_BackupRestore.CurrentPrinterInfo;
 
                 LogCtrl.WritelogInfo(string.Format(LogMessage.DISPLAY_DIALOG_INPUT_PASS
-                                                  , deletePrinterInfo.InitFirstData
-                                                  , deletePrinterInfo.Data.cert_bSavePass
+                                                  , currentPrinterInfo.InitFirstData
+                                                  , currentPrinterInfo.Data.cert_bSavePass
                                                   ));
 
                 // The prompt appears only when stored, unsaved, non-empty credentials exist for a
                 // user other than "admin", compared without case. In every other case the backup
                 // goes on with the stored data.
-                if (!deletePrinterInfo.InitFirstData && !deletePrinterInfo.Data.cert_bSavePass
-                    && !string.IsNullOrEmpty(deletePrinterInfo.Data.cert_id) && !string.IsNullOrEmpty(deletePrinterInfo.Data.cert_pass)
-                    && !deletePrinterInfo.Data.cert_id.ToLower().Equals("admin"))
+                if (!currentPrinterInfo.InitFirstData && !currentPrinterInfo.Data.cert_bSavePass
+                    && !string.IsNullOrEmpty(currentPrinterInfo.Data.cert_id) && !string.IsNullOrEmpty(currentPrinterInfo.Data.cert_pass)
+                    && !currentPrinterInfo.Data.cert_id.ToLower().Equals("admin"))
                 {
                     DlgInputPasscode dlgInputPasswd = new DlgInputPasscode(
                         windowOwer
                         , width
-                        , deletePrinterInfo.Data
-                        , deletePrinterInfo.Data.cert_port
+                        , currentPrinterInfo.Data
+                        , currentPrinterInfo.Data.cert_port
                         , false
                         , true
                         );
@@ -666,10 +666,10 @@ namespace TORDETEC.PlugIn
 
                     if (dlgInputPasswd.DialogResult == true)
                     {
-                        deletePrinterInfo.Data.cert_id = Utilities.inputID;
-                        deletePrinterInfo.Data.cert_pass = Utilities.inputPW;
-                        deletePrinterInfo.Data.cert_bSavePass = Utilities.inputBSavePass;
-                        deletePrinterInfo.InitFirstData = false;
+                        currentPrinterInfo.Data.cert_id = Utilities.inputID;
+                        currentPrinterInfo.Data.cert_pass = Utilities.inputPW;
+                        currentPrinterInfo.Data.cert_bSavePass = Utilities.inputBSavePass;
+                        currentPrinterInfo.InitFirstData = false;
                     }
                     else
                     {

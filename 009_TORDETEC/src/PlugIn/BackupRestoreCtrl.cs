@@ -306,12 +306,12 @@ namespace TORDETEC.PlugIn
                                 var folderName = new DirectoryInfo(fullPath).Name;
                                 // The text before the first underscore is the device ID, with
                                 // special characters replaced by the minus character.
-                                var deviceIndex = folderName.Substring(0, folderName.IndexOf("_"));
+                                var deviceId = folderName.Substring(0, folderName.IndexOf("_"));
 
                                 var model = string.Empty;
                                 foreach (var printer in PrinterSettingUtils.Instance.PrinterItems)
                                 {
-                                    if (Utilities.ReplaceSpecialCharacter(printer.DeviceUniqueID, m_SpecialCharacter, m_MinusCharacter).Equals(deviceIndex))
+                                    if (Utilities.ReplaceSpecialCharacter(printer.DeviceUniqueID, m_SpecialCharacter, m_MinusCharacter).Equals(deviceId))
                                     {
                                         model = printer.SysName;
                                         break;
@@ -682,7 +682,7 @@ namespace TORDETEC.PlugIn
                                 maxDevice = new MaximumDeviceBK();
                                 #region 
                                 var folderName = new DirectoryInfo(folderBackup).Name;
-                                var deviceIndex = folderName.Substring(0, folderName.IndexOf("_"));
+                                var deviceId = folderName.Substring(0, folderName.IndexOf("_"));
                                 var dataBackup = folderName.Substring(folderName.IndexOf("_") + 1, folderName.Length - (folderName.IndexOf("_") + 1)).Trim();
                                 var dataFileBackup = string.Empty;
                               
@@ -696,7 +696,7 @@ namespace TORDETEC.PlugIn
                                     dataFileBackup = dataBackup.Substring(0, dataBackup.IndexOf("$")).Trim();
                                 }
 
-                                maxDevice.modelName = deviceIndex;
+                                maxDevice.modelName = deviceId;
                                 maxDevice.dateBackup = dataFileBackup.Replace("_", "").Replace(" ", "");
                           
                                 if (lstMaximum.Count > 0)
