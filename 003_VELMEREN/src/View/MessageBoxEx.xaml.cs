@@ -121,7 +121,7 @@ namespace VELMEREN.View
         #region MessageBoxEx_Loaded
         private void MessageBoxEx_Loaded(object sender, RoutedEventArgs e)
         {
-            string text = "_";
+            string underscore = "_";
 
             tbMsgHeader.Text = MessageHeader;
             tbMsgContent.Text = MessageContent;
@@ -129,24 +129,24 @@ namespace VELMEREN.View
 
             if (this.MessageType == MessageUtils.MessageType.OK)
             {
-                string tbt = LocalizeHelper.Content("IDS_OK") == String.Empty ? "OK" : LocalizeHelper.Content("IDS_OK");
-                this.btnLeft.Content = text + tbt.Trim();
+                string btnCaption = LocalizeHelper.Content("IDS_OK") == String.Empty ? "OK" : LocalizeHelper.Content("IDS_OK");
+                this.btnLeft.Content = underscore + btnCaption.Trim();
                 this.btnRight.Visibility = Visibility.Hidden;
             }
             else if (this.MessageType == MessageUtils.MessageType.OKCancel)
             {
-                this.btnLeft.Content = text + LocalizeHelper.Content("IDS_OK").Trim();
-                this.btnRight.Content = text + LocalizeHelper.Content("IDS_CANCEL").Trim();
+                this.btnLeft.Content = underscore + LocalizeHelper.Content("IDS_OK").Trim();
+                this.btnRight.Content = underscore + LocalizeHelper.Content("IDS_CANCEL").Trim();
             }
             else if (this.MessageType == MessageUtils.MessageType.RetryCancel)
             {
-                this.btnLeft.Content = text + LocalizeHelper.Content("IDS_RETRY").Trim(); ;
-                this.btnRight.Content = text + LocalizeHelper.Content("IDS_CANCEL").Trim(); ;
+                this.btnLeft.Content = underscore + LocalizeHelper.Content("IDS_RETRY").Trim(); ;
+                this.btnRight.Content = underscore + LocalizeHelper.Content("IDS_CANCEL").Trim(); ;
             }
             else if (this.MessageType == MessageUtils.MessageType.YesNo)
             {
-                this.btnLeft.Content = text + LocalizeHelper.Content("IDS_YES").Trim();
-                this.btnRight.Content = text + LocalizeHelper.Content("IDS_NO").Trim();
+                this.btnLeft.Content = underscore + LocalizeHelper.Content("IDS_YES").Trim();
+                this.btnRight.Content = underscore + LocalizeHelper.Content("IDS_NO").Trim();
             }
         }
         #endregion
