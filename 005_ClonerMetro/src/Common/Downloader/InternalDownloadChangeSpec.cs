@@ -157,7 +157,7 @@ namespace ClonerMetro.Common.Downloader
                             webClient.Credentials = credential;
                         }
 
-                        ManualResetEvent MyMA = new ManualResetEvent(false);
+                        ManualResetEvent downloadCompleted = new ManualResetEvent(false);
 
                         webClient.DownloadFileCompleted +=
                             downloadCompleteHandler = (s, e) =>
@@ -179,13 +179,13 @@ namespace ClonerMetro.Common.Downloader
                         {
                             try
                             {
-                                webClient.DownloadFileAsync(new Uri(url), Path.Combine(folderPath, fileName), MyMA);
+                                webClient.DownloadFileAsync(new Uri(url), Path.Combine(folderPath, fileName), downloadCompleted);
                             }
                             catch (Exception ex)
                             {
                                 gEx = ex;
                                 timer_check.Dispose();
-                                MyMA.Set();
+                                downloadCompleted.Set();
                                 return;
                             }
                             Trace.WriteLine("end DownloadFileAsync method");
@@ -205,8 +205,8 @@ namespace ClonerMetro.Common.Downloader
                         {
                         } while (webClient.IsBusy);
                         
-                        MyMA.WaitOne();
-                        MyMA.Close();
+                        downloadCompleted.WaitOne();
+                        downloadCompleted.Close();
                     }
                     if (gEx != null)
                     {

@@ -124,7 +124,7 @@ namespace TORDETEC.Common.Downloader
                             webClient.Credentials = credentials;
                         }
 
-                        ManualResetEvent MyMA = new ManualResetEvent(false);
+                        ManualResetEvent downloadCompleted = new ManualResetEvent(false);
 
                         //Add event
                         webClient.DownloadFileCompleted += new AsyncCompletedEventHandler((s, e) =>
@@ -149,7 +149,7 @@ namespace TORDETEC.Common.Downloader
 
                         downloadThread = new Thread(() =>
                         {
-                            webClient.DownloadFileAsync(new System.Uri(url), Path.Combine(folderPath, fileName), MyMA);
+                            webClient.DownloadFileAsync(new System.Uri(url), Path.Combine(folderPath, fileName), downloadCompleted);
                             try
                             {
                                 timer_check.Change(0, 1000);
@@ -166,8 +166,8 @@ namespace TORDETEC.Common.Downloader
                         {
                         }
 
-                        MyMA.WaitOne();
-                        MyMA.Close();
+                        downloadCompleted.WaitOne();
+                        downloadCompleted.Close();
                     }
 
                     if (gEx != null)
