@@ -172,8 +172,7 @@ namespace TORDETEC
                 RequestPrinterIconName item = new RequestPrinterIconName();
                 item.Request = "IPaddress";
                 item.PrinterIconName = iconName;
-                string xmlReq = TORDETEC.Common.Utilities.ConvertObjectToStringXml<RequestPrinterIconName>(item);
-                return xmlReq;
+                return TORDETEC.Common.Utilities.ConvertObjectToStringXml<RequestPrinterIconName>(item);
             }
             catch (Exception ex)
             {

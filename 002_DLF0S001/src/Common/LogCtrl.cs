@@ -228,8 +228,7 @@ namespace DLF0S001.Common
                 }
             }
             message[2] = contentExc;
-            var logLine = stackTrace.GetFrame(stackTrace.FrameCount > 0 ? stackTrace.FrameCount - 1 : 0).GetFileLineNumber().ToString();
-            message[3] = logLine;
+            message[3] = stackTrace.GetFrame(stackTrace.FrameCount > 0 ? stackTrace.FrameCount - 1 : 0).GetFileLineNumber().ToString();
             return string.Format(Constant.LOG_FORMAT_MESSAGE, message);
         }
 

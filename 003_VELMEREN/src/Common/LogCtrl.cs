@@ -197,12 +197,9 @@ namespace VELMEREN.Common
             messageException[2] = errorMessage;
 
             //Line error
-            var lineInt = trace.GetFrame(frameCount).GetFileLineNumber().ToString();
-            messageException[3] = lineInt;
+            messageException[3] = trace.GetFrame(frameCount).GetFileLineNumber().ToString();
 
-            var messageReturn = string.Format(Constant.LOG_FORMAT_MESSAGE, messageException);
-
-            return messageReturn;
+            return string.Format(Constant.LOG_FORMAT_MESSAGE, messageException);
         }
 
         /// <summary>

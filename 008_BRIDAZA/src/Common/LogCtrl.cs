@@ -176,11 +176,9 @@ namespace BRIDAZA.Common
                 }
             }
             objParamsCheck[2] = strError;
-            var line = stackTrace.GetFrame(idx).GetFileLineNumber().ToString();
-            objParamsCheck[3] = line;
+            objParamsCheck[3] = stackTrace.GetFrame(idx).GetFileLineNumber().ToString();
 
-            var sContent = string.Format(Common.Constant.LOG_FORMAT_MESSAGE, objParamsCheck);
-            return sContent;
+            return string.Format(Common.Constant.LOG_FORMAT_MESSAGE, objParamsCheck);
         }
 
         #region Log

@@ -224,11 +224,9 @@ namespace TORDETEC.Common
                 }
             }
             pars[2] = strmerr;
-            string strLocNum = st.GetFrame(frameIndex).GetFileLineNumber().ToString();
-            pars[3] = strLocNum;
-            string strmessageErr = string.Format(Constant.LOG_FORMAT_MESSAGE, pars);
+            pars[3] = st.GetFrame(frameIndex).GetFileLineNumber().ToString();
 
-            return strmessageErr;
+            return string.Format(Constant.LOG_FORMAT_MESSAGE, pars);
         }
 
         /// <summary>

@@ -234,8 +234,7 @@ namespace TORDETEC.PlugIn
 
         private void CheckConnectPrinter()
         {
-            var check = CheckPrinterConnection.IsConnected;
-            if (check)
+            if (CheckPrinterConnection.IsConnected)
             {
                 // Backup data is listed only after the controller has finished its own
                 // initialization. Until then the screen shows the "no printer on network" texts

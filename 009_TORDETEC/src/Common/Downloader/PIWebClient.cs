@@ -27,9 +27,7 @@ namespace TORDETEC.Common.Downloader
 
         private void SetTimeoutBaseOnTimeoutType()
         {
-            int timeout = AppSetting.gAppSetting.accessBkupFileTimeout;
-
-            defaulTimeOut = timeout;
+            defaulTimeOut = AppSetting.gAppSetting.accessBkupFileTimeout;
         }
         
         protected override WebRequest GetWebRequest(Uri address)
