@@ -102,7 +102,7 @@ namespace BRIDAZA.Common
             try
             {
                 XmlSerializer serializer = new XmlSerializer(root.GetType());
-                using (StreamReader reader = new StreamReader(fullPath.ToString()))
+                using (StreamReader reader = new StreamReader(fullPath))
                 {
                     var sObj = serializer.Deserialize(reader);
                     if (sObj != null)

@@ -124,9 +124,9 @@ namespace BRIDAZA.View
                 if (!btn_Set.IsEnabled) return;
                 btn_Set.IsEnabled = false;
                 string password = "";
-                if (!string.IsNullOrEmpty(tbx_Password.Password.ToString()))
+                if (!string.IsNullOrEmpty(tbx_Password.Password))
                 {
-                    password = Encode(tbx_Password.Password.ToString());
+                    password = Encode(tbx_Password.Password);
                 }
                 if (!StartScanPassword(password))
                 {

@@ -161,7 +161,7 @@ namespace TORDETEC.Common
             try
             {
                 XmlSerializer serializer = new XmlSerializer(objectXML.GetType());
-                using (StreamReader reader = new StreamReader(fullPath.ToString()))
+                using (StreamReader reader = new StreamReader(fullPath))
                 {
                     Object obj = serializer.Deserialize(reader);
 

@@ -47,7 +47,7 @@ namespace TORDETEC.Common
 
             // The owner must be a MetroWindow; any other Window throws InvalidCastException here,
             // before anything is shown.
-            MetroWindow mWindow = (MetroWindow)(object)owner;
+            MetroWindow mWindow = (MetroWindow)owner;
             string header = LocalizeHelper.Instance.Content(headerId);
             string message = LocalizeHelper.Instance.Content(messageId);
             MessageResult mrRetVal = MessageResult.OK;
@@ -81,7 +81,7 @@ namespace TORDETEC.Common
                                                  MessageType messageType,
                                                  string messageId)
         {
-            MetroWindow mWindow = (MetroWindow)(object)owner;
+            MetroWindow mWindow = (MetroWindow)owner;
             string header = "";
             string message = LocalizeHelper.Instance.Content(messageId);
             MessageResult mrRetVal = MessageResult.OK;
