@@ -203,14 +203,14 @@ namespace BRIDAZA.Common
                 var list = GetLogicalChildCollection<Control>(page);
                 if (list.Count > 0)
                 {
-                    foreach (Control o6 in list)
+                    foreach (Control control in list)
                     {
-                        if (!string.IsNullOrEmpty(o6.Uid))
+                        if (!string.IsNullOrEmpty(control.Uid))
                         {
-                            if (o6 is Button)
+                            if (control is Button)
                             {
-                                var temp6 = (Button)o6;
-                                var content = LocalizeHelper.Content(temp6.Uid);
+                                var button = (Button)control;
+                                var content = LocalizeHelper.Content(button.Uid);
                                 var strchar = string.Empty;
                                 var s = string.Empty;
                                 if (!string.IsNullOrEmpty(content))
@@ -222,35 +222,35 @@ namespace BRIDAZA.Common
                                     strchar = content.Substring(0, 1);
                                     var count = listItemPresent.Count(x => x.Equals(strchar));
                                     listItemPresent.Add(strchar);
-                                    if (!temp6.Uid.Equals("IDS_DEFAUSCAN_BTNSCAN"))
+                                    if (!button.Uid.Equals("IDS_DEFAUSCAN_BTNSCAN"))
                                         s = content.Insert(count, "_");
                                     else
                                         s = content;
                                 }
                                 // A button whose label is empty gets empty content.
-                                temp6.Content = s;
+                                button.Content = s;
                             }
-                            else if (o6 is TextBox)
+                            else if (control is TextBox)
                             {
-                                var temp6 = (TextBox)o6;
-                                temp6.Text = LocalizeHelper.Content(temp6.Uid);
+                                var textBox = (TextBox)control;
+                                textBox.Text = LocalizeHelper.Content(textBox.Uid);
                             }
-                            else if (o6 is CheckBox)
+                            else if (control is CheckBox)
                             {
-                                var temp6 = (CheckBox)o6;
-                                temp6.Content = LocalizeHelper.Content(temp6.Uid);
+                                var checkBox = (CheckBox)control;
+                                checkBox.Content = LocalizeHelper.Content(checkBox.Uid);
                             }
-                            else if (o6 is Label)
+                            else if (control is Label)
                             {
-                                var temp6 = (Label)o6;
-                                temp6.Content = LocalizeHelper.Content(temp6.Uid);
+                                var label = (Label)control;
+                                label.Content = LocalizeHelper.Content(label.Uid);
                             }
-                            else if (o6 is TabItem)
+                            else if (control is TabItem)
                             {
-                                var temp6 = (TabItem)o6;
-                                if (temp6.Header is StackPanel)
+                                var tabItem = (TabItem)control;
+                                if (tabItem.Header is StackPanel)
                                 {
-                                    foreach (object child in ((StackPanel)temp6.Header).Children)
+                                    foreach (object child in ((StackPanel)tabItem.Header).Children)
                                     {
                                         if (child is TextBlock)
                                         {
@@ -264,13 +264,13 @@ namespace BRIDAZA.Common
                                 }
                                 else
                                 {
-                                    temp6.Header = LocalizeHelper.Content(temp6.Uid);
+                                    tabItem.Header = LocalizeHelper.Content(tabItem.Uid);
                                 }
                             }
-                            else if (o6 is DataGrid)
+                            else if (control is DataGrid)
                             {
-                                var temp6 = (DataGrid)o6;
-                                foreach (var column in temp6.Columns)
+                                var dataGrid = (DataGrid)control;
+                                foreach (var column in dataGrid.Columns)
                                 {
                                     // Grid columns carry their label key in HeaderStringFormat,
                                     // not in a Uid.
@@ -281,10 +281,10 @@ namespace BRIDAZA.Common
 
                                 }
                             }
-                            else if (o6 is ListView)
+                            else if (control is ListView)
                             {
-                                var temp6 = (ListView)o6;
-                                var temp = temp6.ContextMenu;
+                                var listView = (ListView)control;
+                                var temp = listView.ContextMenu;
                                 if (temp != null)
                                 {
                                     foreach (object item in temp.Items)
@@ -297,7 +297,7 @@ namespace BRIDAZA.Common
                                     }
                                 }
 
-                                var gridView = temp6.View as GridView;
+                                var gridView = listView.View as GridView;
                                 if (gridView != null)
                                 {
                                     foreach (var column in gridView.Columns)
