@@ -89,6 +89,18 @@ namespace ClonerMetro.Common.Downloader
         }
 
         /// <summary>
+        /// Certificate check of this step's requests: the printer's own (self-signed) certificate is
+        /// accepted; other servers get the default check (null).
+        /// </summary>
+        protected RemoteCertificateValidationCallback CertificateValidation
+        {
+            get
+            {
+                return serverType == ServerType.Printer ? new RemoteCertificateValidationCallback(AcceptAllCertifications) : null;
+            }
+        }
+
+        /// <summary>
         /// Logs an error the step does not handle itself; the step rethrows it.
         /// </summary>
         protected void UnknownExceptionHandle(string methodName, Exception e, string url)

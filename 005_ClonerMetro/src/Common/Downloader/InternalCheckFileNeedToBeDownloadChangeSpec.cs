@@ -126,11 +126,7 @@ namespace ClonerMetro.Common.Downloader
                         GetHttpWebRequest getWebRequest = new GetHttpWebRequest(url, credential, defaultUserAgent, defaultProxy);
                         getWebRequest.TimeoutType = timeoutType;
                         req = getWebRequest.ResultHttpWebRequest;
-                        if (serverType == ServerType.Printer)
-                        {
-                            // The printer's own (self-signed) certificate is accepted; other servers are checked.
-                            ((HttpWebRequest)req).ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
-                        }
+                        ((HttpWebRequest)req).ServerCertificateValidationCallback = CertificateValidation;
 
                         timer_check.Change(0, 3000);
 

@@ -28,11 +28,7 @@ namespace ClonerMetro.Common.Downloader
                     GetHttpWebRequest getWebRequest = new GetHttpWebRequest(url, null, defaultUserAgent, defaultProxy);
                     getWebRequest.TimeoutType = timeoutType;
                     WebRequest req = getWebRequest.ResultHttpWebRequest;
-                    if (serverType == ServerType.Printer)
-                    {
-                        // The printer's own (self-signed) certificate is accepted; other servers are checked.
-                        ((HttpWebRequest)req).ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
-                    }
+                    ((HttpWebRequest)req).ServerCertificateValidationCallback = CertificateValidation;
                     using (WebResponse response = req.BetterGetResponse())
                     {
                         isEnable = (response != null);

@@ -102,11 +102,7 @@ namespace ClonerMetro.Common.Downloader
 
                     using (ClonerWebClient client = new ClonerWebClient(timeoutType))
                     {
-                        if (serverType == ServerType.Printer)
-                        {
-                            // The printer's own (self-signed) certificate is accepted; other servers are checked.
-                            client.CertificateValidation = new RemoteCertificateValidationCallback(AcceptAllCertifications);
-                        }
+                        client.CertificateValidation = CertificateValidation;
                         client.Headers.Add("user-agent", defaultUserAgent);
                         if (!url.Contains("https") && defaultProxy != null)
                         {

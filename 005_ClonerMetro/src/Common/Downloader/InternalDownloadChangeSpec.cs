@@ -144,11 +144,7 @@ namespace ClonerMetro.Common.Downloader
                     }
                     webClient = new ClonerWebClient(timeoutType);
                     {
-                        if (serverType == ServerType.Printer)
-                        {
-                            // The printer's own (self-signed) certificate is accepted; other servers are checked.
-                            webClient.CertificateValidation = new RemoteCertificateValidationCallback(AcceptAllCertifications);
-                        }
+                        webClient.CertificateValidation = CertificateValidation;
                         webClient.Headers.Add("user-agent", defaultUserAgent);
                         webClient.Proxy = defaultProxy;
 
