@@ -57,14 +57,15 @@ namespace VELMEREN.View
         }
 
         /// <summary>
-        /// When flag is false the message is collapsed. The match tick is always hidden here,
-        /// whatever the flag.
+        /// When flag is false the message is collapsed and the match tick is left as it is; a
+        /// shown error hides the tick.
         /// </summary>
         private void SetError(bool flag, string LocalizeID)
         {
             tbl_error.Text = LocalizeHelper.Content(LocalizeID);
             tbl_error.Visibility = (flag == true ? Visibility.Visible : Visibility.Collapsed);
-            img_correct.Visibility = Visibility.Hidden;
+            if (flag)
+                img_correct.Visibility = Visibility.Hidden;
         }
 
         private void tbx_password_PasswordChanged(object sender, RoutedEventArgs e)
