@@ -88,10 +88,10 @@ namespace ClonerMetro.Common
                             AddFontMemResourceEx(ptrFont, (uint)buffer.Length, IntPtr.Zero, ref pcFonts);
 
                             // The font data is copied into unmanaged memory because AddMemoryFont
-                            // takes a pointer rather than a stream.
+                            // takes a pointer rather than a stream. The collection reads that memory
+                            // whenever it draws, so it stays allocated as long as the collection.
                             s_FontCollection.AddMemoryFont(ptrFont, (int)fontStream.Length);
                             fontStream.Close();
-                            Marshal.FreeCoTaskMem(ptrFont);
                         }
                         catch
                         {
