@@ -441,9 +441,9 @@ namespace TORDETEC.PlugIn
         {
             DownloadResult result = DownloadResult.NotDefine;
             result = iDownloader.ProcessRequest(index, username, password);
-            if (result == DownloadResult.Successfully)
+            if (result == DownloadResult.Successfully && !MergeBinToDataFile(new DirectoryInfo(m_BackupFolder), m_Plugin.PrinterFW))
             {
-                MergeBinToDataFile(new DirectoryInfo(m_BackupFolder), m_Plugin.PrinterFW);
+                result = DownloadResult.False;
             }
             return result;
         }
