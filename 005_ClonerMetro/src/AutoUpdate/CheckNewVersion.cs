@@ -25,18 +25,14 @@ namespace ClonerMetro.AutoUpdate
                 using (GetVersionUpdateFromRepository getVersionUpdate = new GetVersionUpdateFromRepository())
                 {
                     string currentVersion = AppSetting.gAppSetting.clonerCurrentVersion;
-                    if (!String.IsNullOrEmpty(currentVersion))
-                    {
-                        currentVersion = currentVersion.Replace(".", "");
-
-                    }
                     versionUpdate = getVersionUpdate.VersionUpdate;
                     if (versionUpdate != null)
                     {
-                        long currentCloner;
-                        long versionUpdateCloner;
-                        if (long.TryParse(currentVersion, out currentCloner)
-                            && long.TryParse(versionUpdate.ClonerVersion.LatestVersion, out versionUpdateCloner))
+                        // Compared part by part, so 1.10.0 is newer than 1.9.0.
+                        Version currentCloner;
+                        Version versionUpdateCloner;
+                        if (Version.TryParse(currentVersion, out currentCloner)
+                            && Version.TryParse(versionUpdate.ClonerVersion.LatestVersion, out versionUpdateCloner))
                         {
                             if (currentCloner < versionUpdateCloner)
                             {
