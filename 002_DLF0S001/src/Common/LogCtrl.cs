@@ -190,8 +190,11 @@ namespace DLF0S001.Common
                 }
                 else
                 {
-                    // Polls every 500 ms with no upper bound on the wait.
-                    while (Utility.IsFileLocked(new FileInfo(m_fullPathLocal)))
+                    // Polls every 500 ms, at most 10 times, while another handle holds the file.
+                    // Then the append is tried anyway; if it fails, the catch drops the line
+                    // rather than the caller waiting for ever.
+                    int waitCount = 0;
+                    while (Utility.IsFileLocked(new FileInfo(m_fullPathLocal)) && waitCount++ < 10)
                     {
                         Thread.Sleep(500);
                     }

@@ -154,9 +154,11 @@ namespace VELMEREN.Common
                     File.AppendAllText(m_fullPathLocal, DateTime.Now + @":" + DateTime.Now.Millisecond + Constant.LOG_SPACE + logMessage + Constant.LOG_NEW_LINE);
                     return;
                 }
-                // Polls every 500 ms with no timeout, so a file held open by another process
-                // blocks the calling thread indefinitely.
-                while (Utils.IsFileLocked(new FileInfo(m_fullPathLocal)))
+                // Polls every 500 ms, at most 10 times, while another handle holds the file. Then the
+                // append is tried anyway; if it fails, the catch drops the line rather than the
+                // caller waiting for ever.
+                int waitCount = 0;
+                while (Utils.IsFileLocked(new FileInfo(m_fullPathLocal)) && waitCount++ < 10)
                 {
                     System.Threading.Thread.Sleep(500);
                     continue;

@@ -140,9 +140,11 @@ namespace BRIDAZA.Common
                 }
                 else
                 {
-                    // Waits in 500 ms steps while another handle holds the file; it has no upper
-                    // bound.
-                    while (Utils.IsFileLocked(new FileInfo(m_fullPathLocal)))
+                    // Waits in 500 ms steps, at most 10 times, while another handle holds the file.
+                    // Then the append is tried anyway; if it fails, the catch drops the line
+                    // rather than the caller waiting for ever.
+                    int waitCount = 0;
+                    while (Utils.IsFileLocked(new FileInfo(m_fullPathLocal)) && waitCount++ < 10)
                     {
                         Thread.Sleep(500);
                     }

@@ -180,9 +180,11 @@ namespace TORDETEC.Common
                 }
                 else
                 {
-                    // Waits in 500 ms steps with no upper bound while another writer holds the
-                    // file.
-                    while (Utilities.IsFileLocked(new FileInfo(m_fullPathLocal)))
+                    // Waits in 500 ms steps, at most 10 times, while another writer holds the file.
+                    // Then the append is tried anyway; if it fails, the catch drops the line
+                    // rather than the caller waiting for ever.
+                    int waitCount = 0;
+                    while (Utilities.IsFileLocked(new FileInfo(m_fullPathLocal)) && waitCount++ < 10)
                     {
                         System.Threading.Thread.Sleep(500);
                     }
