@@ -39,8 +39,7 @@ namespace VELMEREN.Tests
         private static Plugin Load(string modeConnect)
         {
             var plugin = new Plugin();
-            // The plug-in's folder, where the build puts VELMEREN.xml (the test runner loads the
-            // assemblies from a shadow copy).
+            // The plug-in's folder, where the build puts VELMEREN.xml.
             string folder = AppDomain.CurrentDomain.BaseDirectory;
             Assert.True(plugin.SetObjectsToPlugin("Path", new List<object> { folder }));
             var values = new Dictionary<string, object> { { "ModeConnect", modeConnect } };
